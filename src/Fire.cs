@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Fire : MonoBehaviour
+{
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}

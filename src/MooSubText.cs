@@ -1,0 +1,132 @@
+using System;
+using LitJson;
+using UnityEngine;
+
+[RequireComponent(typeof(TextMesh))]
+public class MooSubText : MonoBehaviour
+{
+    public TextMesh mainMesh;
+    public TextMesh subMesh;
+    public GameObject backPanel;
+    private string _text;
+
+    /// <summary>
+    /// Missing fields are filled from this object and its direct children; with several child text
+    /// meshes the last one is used.
+    /// </summary>
+    private void findSubParts()
+    {
+        if (this.mainMesh == null)
+        {
+            this.mainMesh = base.GetComponent<TextMesh>();
+        }
+        if (this.subMesh == null)
+        {
+            foreach (Transform transform in base.transform)
+            {
+                TextMesh component = transform.GetComponent<TextMesh>();
+                if (component != null)
+                {
+                    this.subMesh = component;
+                }
+            }
+        }
+        if (this.backPanel == null)
+        {
+            foreach (Transform child in base.transform)
+            {
+                if (child.name.ToLower() == "backpanel")
+                {
+                    this.backPanel = child.gameObject;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Greedy word wrap at lineLength characters. Each line is joined with a leading space and the
+    /// first character of the result is cut off, e.g. "a b" wraps to "a b". A word longer than
+    /// lineLength stays on its own line unbroken.
+    /// </summary>
+    private string ResolveTextSize(string input, int lineLength)
+    {
+        string[] words = input.Split(new char[] { ' ' });
+        string text = string.Empty;
+        string line = string.Empty;
+        foreach (string word in words)
+        {
+            string candidate = line + " " + word;
+            if (candidate.Length > lineLength)
+            {
+                text = text + line + "\n";
+                line = word;
+            }
+            else
+            {
+                line = candidate;
+            }
+        }
+        text = text + line;
+        return text.Substring(1, text.Length - 1);
+    }
+
+    private void Start()
+    {
+        this.findSubParts();
+    }
+
+    public string text
+    {
+        get
+        {
+            if (this.mainMesh == null)
+            {
+                this.findSubParts();
+            }
+            // An empty stored text falls back to the mesh contents.
+            if ((this._text != null) && !(this._text == string.Empty))
+            {
+                return this._text;
+            }
+            if (this.mainMesh != null)
+            {
+                return this.mainMesh.text;
+            }
+            return "not initialised";
+        }
+        set
+        {
+            if (this.mainMesh == null)
+            {
+                this.findSubParts();
+            }
+            this._text = value;
+            if (this.mainMesh)
+            {
+                // The main and sub meshes always get the same string.
+                this.mainMesh.text = this._text;
+            }
+            if (this.subMesh)
+            {
+                this.subMesh.text = this._text;
+            }
+            if (this.backPanel && this.subMesh)
+            {
+                this.backPanel.renderer.bounds.Encapsulate(this.subMesh.renderer.bounds);
+            }
+        }
+    }
+
+    public string wrapText
+    {
+        get
+        {
+            return this.text;
+        }
+        set
+        {
+            // Wraps at 28 characters per line.
+            this.text = this.ResolveTextSize(value, 0x1c);
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Hides the object from the second play onward.
+/// </summary>
+public class ShowOnce : MonoBehaviour
+{
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    void FixedUpdate()
+    {
+        if (LevelManager.numPlays > 0)
+        {
+            this.gameObject.SetActive(false);
+        }
+    }
+}
