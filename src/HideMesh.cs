@@ -28,7 +28,7 @@ public class HideMesh : MonoBehaviour
         {
             if (isTesting)
             {
-                if (LevelScript.state == LevelScript.LevelState.playing)
+                if (LevelManager.playing)
                 {
                     flicked = true;
                     if (renderer)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Upgrade button for one upgrade type (0 speed, 1 torque, 2 tilt, 3 suspension), showing current
+/// Upgrade button for one upgrade type (0 speed, 1 torque, 2 suspension, 3 tilt), showing current
 /// level out of 9 and the next tier's price.
 /// </summary>
 public class MooUpgradeButton:MooButton {
@@ -34,8 +34,8 @@ public class MooUpgradeButton:MooButton {
 			if(Persistent.shiftDown) {
 				if(type==0) UpgradeManager.currentCar.speedUps=0;
 				if(type==1) UpgradeManager.currentCar.torqueUps=0;
-				if(type==2) UpgradeManager.currentCar.tiltUps=0;
-				if(type==3) UpgradeManager.currentCar.suspensionUps=0;
+				if(type==2) UpgradeManager.currentCar.suspensionUps=0;
+				if(type==3) UpgradeManager.currentCar.tiltUps=0;
 			}
 			else {
 				UpgradeManager.buyNextUpgrade(type,false);

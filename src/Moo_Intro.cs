@@ -49,15 +49,11 @@ public class Moo_Intro:MooMenu {
 	{
 		base.buttonPressed (inString);
 
-		// Both branches match "play", so gogogo runs twice on one press.
 		if(inString == "play") {
 			
 			
 			Persistent.analogue = false;
 			Persistent.analogue_unlimited = false;
-			gogogo();
-		}
-		if(inString == "play") {
 			gogogo();
 		}
 		

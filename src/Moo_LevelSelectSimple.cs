@@ -26,13 +26,10 @@ public class Moo_LevelSelectSimple:MooMenu {
 	}
 
 	
-	/// <summary>
-	/// Always loads level 1 whatever value is passed.
-	/// </summary>
 	public void levelPress(int inValue) {
 		
 		
-		LevelManager.LoadLevel(1);
+		LevelManager.LoadLevel(inValue);
 	}
 	
 	public override void buttonPressed (string inString)

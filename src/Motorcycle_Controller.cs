@@ -333,11 +333,9 @@ public class Motorcycle_Controller : MonoBehaviour
 			self.suspensionFR.explode();
 			self.suspensionRL.explode();
 			self.suspensionRR.explode();
+			self.source_engine.Stop();
+			self.source_fans.Stop();
 		}
-
-        // These lines run even when self is null, unlike the explosions above.
-        self.source_engine.Stop();
-        self.source_fans.Stop();
     }
 
 
@@ -468,8 +466,7 @@ public class Motorcycle_Controller : MonoBehaviour
         {
             self.paused = false;
             self.source_engine.volume = 1f;
-            // Fan volume is set to 0 on unpause as well as on pause.
-            self.source_fans.volume = 0f;
+            self.source_fans.volume = 1f;
         }
     }
 
@@ -1214,12 +1211,12 @@ public class Motorcycle_Controller : MonoBehaviour
     {
         get
         {
-            // Returns true whenever the level ID is above 0, an instance exists and play is
-            // running. Crash and finish do not affect the result.
+            // True when the level ID is above 0, an instance exists, play is running and the
+            // truck has neither crashed nor finished and is controllable.
             if (LevelManager.currentLevelID > 0 && self != null && LevelManager.playing)
             {
                 bool active =  !crash && !finished && isControllable;
-                return true;
+                return active;
             }
             else
             {

@@ -70,6 +70,8 @@ public class Persistent : MonoBehaviour {
 
             AdHandler.init(false);
 
+            IABHandler.init();
+
             PoolManager.init();
 
             UpgradeManager.init();

@@ -1,0 +1,202 @@
+// Builds in code the objects that Unity's scenes and prefabs would hold, with only the names, tags,
+// colliders and field values that the game's scripts look for. Art and sound are blank placeholders.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes {
+	public const int LevelCount = 6;
+
+	public static void Register() {
+		Engine.RegisterScene(0, BuildLoading);
+		Engine.RegisterScene(1, BuildMain);
+		for (int i = 0; i < LevelCount; i++) {
+			int level = i;
+			Engine.RegisterScene(level + 2, () => BuildLevel(level));
+		}
+		Engine.RegisterPrefab("MAINBOOTY", BuildTruck);
+		Engine.RegisterPrefab("blip_source", () => Make("blip_source", null, typeof(Blip)));
+		Engine.RegisterPrefab("puff_source", () => Make("puff_source", null, typeof(Puff)));
+		for (int i = 0; i < 2; i++) {
+			int n = i;
+			Engine.RegisterPrefab("planepreview_" + n, () => Make("planepreview_" + n, null, typeof(MeshRenderer)));
+		}
+	}
+
+	/// <summary>A new object under parent with these components; wired fields are filled from its children.</summary>
+	public static GameObject Make(string name, GameObject parent, params Type[] components) {
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		foreach (Type t in components) go.AddComponent(t);
+		return go;
+	}
+
+	static GameObject At(GameObject go, float x, float y, float z = 0) { go.transform.localPosition = new Vector3(x, y, z); return go; }
+
+	static T Add<T>(GameObject go, Action<T> set = null) where T : Component {
+		T c = go.AddComponent<T>();
+		if (set != null) set(c);
+		return c;
+	}
+
+	/// <summary>A GUI button: a MooButton (or subclass) with its MooClick and a collider.</summary>
+	public static GameObject Button(string name, GameObject parent, float x, float y, string myString, Type type = null) {
+		GameObject go = At(Make(name, parent, type ?? typeof(MooButton), typeof(BoxCollider)), x, y);
+		((MooButton)go.GetComponent(typeof(MooButton))).myString = myString;
+		return go;
+	}
+
+	/// <summary>
+	/// Gives each null public field that holds a GameObject or a component a blank child object of
+	/// the field's name (with that component), as the scene's inspector would.
+	/// </summary>
+	public static void Wire(Component c, params string[] skip) {
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+			if (Array.IndexOf(skip, f.Name) >= 0 || f.GetValue(c) as UnityEngine.Object != null) continue;
+			if (f.FieldType == typeof(GameObject)) f.SetValue(c, Make(f.Name, c.gameObject));
+			else if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(Transform))
+				f.SetValue(c, Make(f.Name, c.gameObject, f.FieldType).GetComponent(f.FieldType));
+		}
+	}
+
+	static void BuildLoading() {
+		Add<LoadingScript>(new GameObject("LoadingScript"));
+		Add<GUIText>(new GameObject("GUIText_Loading"));
+		Add<GUITexture>(new GameObject("GUITexture_Loading"));
+		Add<Camera>(new GameObject("CAM_Loading"));
+	}
+
+	static GameObject Menu(GameObject manager, string name, Type type, params string[] buttons) {
+		GameObject menu = Make(name, manager, type);
+		for (int i = 0; i < buttons.Length; i++) Button(buttons[i], menu, -6 + 1.5f * i, -3, buttons[i]);
+		menu.SetActive(false);
+		return menu;
+	}
+
+	static void BuildMain() {
+		GameObject persistentObject = new GameObject("Persistent");
+		Persistent persistent = Add<Persistent>(persistentObject);
+		GameObject gui = new GameObject("GUI_MAIN");
+		gui.transform.position = new Vector3(0, 1000, 0);
+		GameObject guiCam = At(Make("CAM_GUI", gui, typeof(Camera), typeof(MooCam)), 0, 0, -10);
+		guiCam.GetComponent<Camera>().orthographic = true;
+
+		GameObject mainCamera = Make("MainCamera", null, typeof(Camera), typeof(CameraFollow2D));
+		mainCamera.tag = "MainCamera";
+		mainCamera.transform.position = new Vector3(0, 4, -15);
+
+		GameObject manager = Make("MooManager", gui, typeof(MooManager));
+		Menu(manager, "moo_intro", typeof(Moo_Intro), "play", "moregames");
+		Moo_LevelFailed failed = Menu(manager, "moo_levelfailed", typeof(Moo_LevelFailed)).GetComponent<Moo_LevelFailed>();
+		Wire(failed);
+		Button("retry", failed.panel_normal, -6, -3, "retry");
+		Button("changelevel", failed.panel_normal, -4.5f, -3, "changelevel");
+		Button("shop", failed.panel_normal, -3, -3, "shop");
+		Button("back", failed.btn_back, 4.5f, -3, "back");
+		for (int i = 0; i < LevelCount; i++) {
+			MooLevelButton b = Button("level_" + (i + 1), failed.panel_select, -6 + 1.5f * i, 0, "level", typeof(MooLevelButton)).GetComponent<MooLevelButton>();
+			b.myID = i;
+			Wire(b, "myClick");
+		}
+		Menu(manager, "moo_loading", typeof(Moo_LoadingScreen));
+		GameObject brief = Menu(manager, "moo_brief", typeof(Moo_Brief));
+		Wire(Add<BriefReader>(brief));
+		Moo_MessageBox box = Menu(manager, "moo_messagebox", typeof(Moo_MessageBox)).GetComponent<Moo_MessageBox>();
+		box.btn_yes = Button("yes", box.gameObject, -3, -3, "yes").GetComponent<MooButton>();
+		box.btn_no = Button("no", box.gameObject, -1.5f, -3, "no").GetComponent<MooButton>();
+		box.btn_ok = Button("ok", box.gameObject, 0, -3, "ok").GetComponent<MooButton>();
+		Wire(box);
+		Moo_VSelect vselect = Menu(manager, "moo_vselect", typeof(Moo_VSelect), "next", "prev", "play", "back", "buy").GetComponent<Moo_VSelect>();
+		vselect.loadSpots = new[] { Make("loadSpot", vselect.gameObject) };
+		vselect.displayPlanes = new GameObject[2];
+		vselect.cameraPositions = new[] { Make("cameraPosition", vselect.gameObject) };
+		Wire(vselect, "btn_debug_play");
+		Menu(manager, "moo_levelselectsimple", typeof(Moo_LevelSelectSimple), "freeplay", "back");
+		Wire(Menu(manager, "moo_shop", typeof(Moo_Shop), "back").GetComponent<Moo_Shop>());
+		Wire(Menu(manager, "moo_infomenu", typeof(Moo_InfoMenu)).GetComponent<Moo_InfoMenu>(), "btn_buy", "btn_back");
+		Wire(Menu(manager, "moo_purchase", typeof(Moo_Purchase), "back", "multibutton").GetComponent<Moo_Purchase>());
+		Wire(Menu(manager, "moo_levelpassedsimple", typeof(Moo_LevelPassedSimple), "nextlevel", "shop").GetComponent<Moo_LevelPassedSimple>());
+		Menu(manager, "moo_levelpassed_last", typeof(Moo_LevelPassed_Last));
+		Moo_BackScreen back = Menu(manager, "moo_backscreen", typeof(Moo_BackScreen), "yes", "no").GetComponent<Moo_BackScreen>();
+		back.btn1 = At(Make("advert1", back.gameObject, typeof(MooAdvertButton), typeof(BoxCollider)), -4, 1).GetComponent<MooAdvertButton>();
+		back.btn2 = At(Make("advert2", back.gameObject, typeof(MooAdvertButton), typeof(BoxCollider)), 0, 1).GetComponent<MooAdvertButton>();
+		back.btn3 = At(Make("advert3", back.gameObject, typeof(MooAdvertButton), typeof(BoxCollider)), 4, 1).GetComponent<MooAdvertButton>();
+		persistent.backScreen = back;
+		persistent.gui_main = gui;
+		persistent.toast1 = Make("toast1", persistentObject, typeof(GUIText)).GetComponent<GUIText>();
+		persistent.toast2 = Make("toast2", persistentObject, typeof(GUIText)).GetComponent<GUIText>();
+
+		MooHud hud = Make("MooHud", gui, typeof(MooHud)).GetComponent<MooHud>();
+		Wire(hud, "dbg0", "dbg1", "dbg2", "dbg4");
+		string[] globals = { "global_exit", "global_endlevel", "global_restart", "global_resetgame", "global_addcash", "global_showcheatoptions", "global_hidecheats", "global_hidegui", "global_finish", "global_moregames" };
+		for (int i = 0; i < globals.Length; i++) Button(globals[i], hud.inGameMenu, -6 + 1.3f * i, 2, globals[i]);
+		ControlHandler controls = Make("ControlHandler", gui, typeof(ControlHandler)).GetComponent<ControlHandler>();
+		controls.btnExit = Button("btn_exit", controls.gameObject, 7, 4, "global_exit").GetComponent<MooButton>();
+		controls.btnRestart = Button("btn_restart", controls.gameObject, 5.5f, 4, "global_restart").GetComponent<MooButton>();
+		controls.joystick = At(Make("joystick", controls.gameObject, typeof(MooJoystick), typeof(BoxCollider)), -6, -3.5f).GetComponent<MooJoystick>();
+		controls.throttleStick = At(Make("throttleStick", controls.gameObject, typeof(MooJoystick), typeof(BoxCollider)), 6, -3.5f).GetComponent<MooJoystick>();
+		Wire(controls.joystick, "myClick");
+		Wire(controls.throttleStick, "myClick");
+		Wire(controls);
+		Wire(Make("Instructor", gui, typeof(Instructor)).GetComponent<Instructor>());
+		Moo_ScoreDisplay score = Make("Moo_ScoreDisplay", hud.scoreDisplay, typeof(Moo_ScoreDisplay)).GetComponent<Moo_ScoreDisplay>();
+		score.mooList = new MooSubText[Moo_ScoreDisplay.SCORE_LENGTH];
+		for (int i = 0; i < score.mooList.Length; i++) score.mooList[i] = Make("score" + i, score.gameObject, typeof(MooSubText)).GetComponent<MooSubText>();
+
+		SoundHandler sound = Make("SoundHandler", null, typeof(SoundHandler)).GetComponent<SoundHandler>();
+		foreach (FieldInfo f in typeof(SoundHandler).GetFields())
+			if (f.FieldType == typeof(AudioClip)) f.SetValue(sound, new AudioClip { name = f.Name });
+		sound.chatterClips = new[] { new AudioClip { name = "chatter0" } };
+		Make("LevelScript", null, typeof(LevelScript));
+		Make("PoolManager", null, typeof(PoolManager));
+		Make("IASConnect", null, typeof(IASConnect));
+		Make("BackScreenConnect", null, typeof(BackScreenConnect));
+	}
+
+	/// <summary>Levels 0..5: a road along world X with one object of each kind and a finish.</summary>
+	static void BuildLevel(int level) {
+		GameObject root = Make("lev_" + level, null, typeof(LevelDetails));
+		GameObject ground = At(Make("ground", root, typeof(BoxCollider)), 150, -0.5f);
+		ground.GetComponent<BoxCollider>().size = new Vector3(400, 1, 20);
+		GameObject finish = At(Make("finish", root, typeof(BoxCollider), typeof(FinishTrigger)), 120, 2);
+		finish.GetComponent<BoxCollider>().isTrigger = true;
+		finish.GetComponent<BoxCollider>().size = new Vector3(1, 4, 20);
+	}
+
+	/// <summary>The truck: body, four Suspension wheels, triggers, audio, lights, particles.</summary>
+	static GameObject BuildTruck() {
+		GameObject truck = new GameObject("MAINBOOTY");
+		truck.transform.position = new Vector3(0, 1.5f, 0);
+		Motorcycle_Controller controller = Add<Motorcycle_Controller>(truck);
+		Add<Rigidbody>(truck, r => { r.mass = 1000; r.drag = 0.1f; r.angularDrag = 1f; });
+		GameObject body = Make("p_body_fskin", truck, typeof(BoxCollider), typeof(BodyTrigger));
+		body.tag = "Motorcycle";
+		body.GetComponent<BoxCollider>().size = new Vector3(3, 1, 1.5f);
+		GameObject roof = At(Make("roof", truck, typeof(BoxCollider), typeof(RoofTrigger)), 0, 0.7f);
+		roof.GetComponent<BoxCollider>().isTrigger = true;
+		roof.GetComponent<BoxCollider>().size = new Vector3(2, 0.3f, 1.5f);
+		// The wheels' parent turns their Z (along which each Suspension spreads its colliders) onto the truck's right.
+		GameObject wheels = Make("wheels", truck);
+		wheels.transform.localEulerAngles = new Vector3(0, 90, 0);
+		Suspension Wheel(string name, float x, float z) {
+			GameObject w = At(Make(name, wheels), z, -0.5f, x);
+			w.SetActive(false);
+			Suspension s = Add<Suspension>(w, s => { s.springVal = 60000; s.dampVal = 4000; s.maxTravel = 0.5f; });
+			s.vanityObject = Make("wheel", w, typeof(BoxCollider));
+			s.vanityObject.GetComponent<BoxCollider>().isTrigger = true;
+			w.SetActive(true);
+			return s;
+		}
+		controller.suspensionFL = Wheel("FL", 1.2f, -0.6f);
+		controller.suspensionFR = Wheel("FR", 1.2f, 0.6f);
+		controller.suspensionRL = Wheel("RL", -1.2f, -0.6f);
+		controller.suspensionRR = Wheel("RR", -1.2f, 0.6f);
+		controller.source_engine = Make("engine", truck, typeof(AudioSource)).GetComponent<AudioSource>();
+		controller.source_fans = Make("fans", truck, typeof(AudioSource)).GetComponent<AudioSource>();
+		controller.camTargPos = At(Make("camTargPos", truck), -6, 3, -12);
+		Wire(controller, "baseGround", "heavything", "cabin");
+		return truck;
+	}
+}
