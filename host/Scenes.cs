@@ -16,7 +16,7 @@ public static class Scenes {
 			Engine.RegisterScene(level + 2, () => BuildLevel(level));
 		}
 		Engine.RegisterPrefab("MAINBOOTY", BuildTruck);
-		Engine.RegisterPrefab("blip_source", () => Make("blip_source", null, typeof(Blip)));
+		Engine.RegisterPrefab("blip_source", () => { GameObject blip = Make("blip_source", null, typeof(Blip)); Wire(blip.GetComponent<Blip>()); return blip; });
 		Engine.RegisterPrefab("puff_source", () => Make("puff_source", null, typeof(Puff)));
 		for (int i = 0; i < 2; i++) {
 			int n = i;
@@ -155,14 +155,45 @@ public static class Scenes {
 		Make("BackScreenConnect", null, typeof(BackScreenConnect));
 	}
 
+	static GameObject Box(string name, GameObject parent, float x, float y, Vector3 size, bool trigger, string tag, params Type[] components) {
+		GameObject go = At(Make(name, parent, components), x, y);
+		BoxCollider box = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = trigger;
+		go.tag = tag;
+		return go;
+	}
+
 	/// <summary>Levels 0..5: a road along world X with one object of each kind and a finish.</summary>
 	static void BuildLevel(int level) {
 		GameObject root = Make("lev_" + level, null, typeof(LevelDetails));
-		GameObject ground = At(Make("ground", root, typeof(BoxCollider)), 150, -0.5f);
-		ground.GetComponent<BoxCollider>().size = new Vector3(400, 1, 20);
-		GameObject finish = At(Make("finish", root, typeof(BoxCollider), typeof(FinishTrigger)), 120, 2);
-		finish.GetComponent<BoxCollider>().isTrigger = true;
-		finish.GetComponent<BoxCollider>().size = new Vector3(1, 4, 20);
+		Vector3 one = Vector3.one;
+		Box("ground", root, 180, -0.5f, new Vector3(400, 1, 20), false, "Untagged");
+		Box("lava", root, -15, 0.2f, new Vector3(6, 1, 20), true, "IgnorePlane", typeof(LavaTrigger)).layer = 4;
+		Box("coin", root, 10, 1, one, true, "IgnorePlane", typeof(CCollectable));
+		Box("star", root, 14, 1, one, true, "IgnorePlane", typeof(CCollectable)).GetComponent<CCollectable>().isStar = true;
+		Box("boost", root, 20, 1, one, true, "Missile", typeof(CMissile));
+		Box("magnet", root, 26, 1, one, true, "IgnorePlane", typeof(CMagnet));
+		Box("waterwheels", root, 32, 1, one, true, "IgnorePlane", typeof(CSled));
+		Box("normalwheels", root, 36, 1, one, true, "IgnorePlane", typeof(CSled)).GetComponent<CSled>().isWheels = true;
+		Box("smashable", root, 42, 1, one, true, "IgnorePlane", typeof(CSmashable));
+		GameObject prop = Box("prop", root, 48, 4, new Vector3(1, 6, 1), true, "IgnorePlane", typeof(Rigidbody), typeof(CMovable));
+		prop.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
+		prop.GetComponent<CMovable>().doesDrop = true;
+		Box("onerun", root, 54, 1, one, true, "IgnorePlane", typeof(CDestroy)).GetComponent<CDestroy>().mustDestroyOnClear = true;
+		CFan fan = Box("fan", root, 62, 2, new Vector3(6, 4, 2), true, "IgnorePlane", typeof(CFan)).GetComponent<CFan>();
+		Wire(fan);
+		Box("ramp", root, 75, 0.5f, new Vector3(10, 1, 20), false, "IgnorePlane").transform.localEulerAngles = new Vector3(0, 0, 15);
+		CFlipper kicker = Box("kicker", root, 95, 0.5f, new Vector3(2, 1, 2), false, "IgnorePlane", typeof(CFlipper)).GetComponent<CFlipper>();
+		kicker.launchAngle = 35;
+		kicker.forcedExitSpeed = 12;
+		CPortal portal = Box("portal_in", root, 115, 1.5f, new Vector3(1, 3, 2), true, "IgnorePlane", typeof(CPortal)).GetComponent<CPortal>();
+		portal.isStart = true;
+		portal.target = Box("portal_out", root, 135, 1.5f, new Vector3(1, 3, 2), true, "IgnorePlane", typeof(CPortal)).GetComponent<CPortal>();
+		Box("nofly", root, 150, 25, new Vector3(20, 6, 20), true, "OOBTrigger");
+		GameObject bezier = Make("bezier_road", root);
+		for (int i = 0; i < 4; i++) At(Make("p" + i, bezier), 160 + 5 * i, i % 2 * 3);
+		Box("finish", root, 175, 2, new Vector3(1, 4, 20), true, "Finish", typeof(FinishTrigger));
 	}
 
 	/// <summary>The truck: body, four Suspension wheels, triggers, audio, lights, particles.</summary>
@@ -170,20 +201,17 @@ public static class Scenes {
 		GameObject truck = new GameObject("MAINBOOTY");
 		truck.transform.position = new Vector3(0, 1.5f, 0);
 		Motorcycle_Controller controller = Add<Motorcycle_Controller>(truck);
-		Add<Rigidbody>(truck, r => { r.mass = 1000; r.drag = 0.1f; r.angularDrag = 1f; });
-		GameObject body = Make("p_body_fskin", truck, typeof(BoxCollider), typeof(BodyTrigger));
-		body.tag = "Motorcycle";
-		body.GetComponent<BoxCollider>().size = new Vector3(3, 1, 1.5f);
-		GameObject roof = At(Make("roof", truck, typeof(BoxCollider), typeof(RoofTrigger)), 0, 0.7f);
-		roof.GetComponent<BoxCollider>().isTrigger = true;
-		roof.GetComponent<BoxCollider>().size = new Vector3(2, 0.3f, 1.5f);
+		Add<Rigidbody>(truck, r => { r.mass = 250; r.drag = 0.05f; });
+		Add<BoxCollider>(truck, b => { b.center = new Vector3(0, 0.3f, 0); b.size = new Vector3(3, 1.2f, 1.5f); });
+		Box("p_body_fskin", truck, 0, 0, new Vector3(3.1f, 0.6f, 1.5f), true, "Motorcycle", typeof(BodyTrigger));
+		Box("roof", truck, 0, 0.85f, new Vector3(2, 0.3f, 1.5f), true, "Motorcycle", typeof(RoofTrigger));
 		// The wheels' parent turns their Z (along which each Suspension spreads its colliders) onto the truck's right.
 		GameObject wheels = Make("wheels", truck);
 		wheels.transform.localEulerAngles = new Vector3(0, 90, 0);
 		Suspension Wheel(string name, float x, float z) {
 			GameObject w = At(Make(name, wheels), z, -0.5f, x);
 			w.SetActive(false);
-			Suspension s = Add<Suspension>(w, s => { s.springVal = 60000; s.dampVal = 4000; s.maxTravel = 0.5f; });
+			Suspension s = Add<Suspension>(w, s => { s.springVal = 5000; s.dampVal = 500; s.maxTravel = 0.5f; });
 			s.vanityObject = Make("wheel", w, typeof(BoxCollider));
 			s.vanityObject.GetComponent<BoxCollider>().isTrigger = true;
 			w.SetActive(true);
@@ -196,7 +224,9 @@ public static class Scenes {
 		controller.source_engine = Make("engine", truck, typeof(AudioSource)).GetComponent<AudioSource>();
 		controller.source_fans = Make("fans", truck, typeof(AudioSource)).GetComponent<AudioSource>();
 		controller.camTargPos = At(Make("camTargPos", truck), -6, 3, -12);
-		Wire(controller, "baseGround", "heavything", "cabin");
+		controller.m_useRollCorrection = false;
+		controller.m_useQuatRollCorrection = false;
+		Wire(controller, "baseGround", "heavything");
 		return truck;
 	}
 }
