@@ -5,7 +5,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 port_file=$(mktemp)
-python3 stubs/ias/server.py 0 >"$port_file" </dev/null 2>/tmp/ias_err &
+python3 stubs/ias/server.py 0 >"$port_file" </dev/null &
 ias_pid=$!
 trap 'kill "$ias_pid" 2>/dev/null; rm -f "$port_file"' EXIT
 while [ ! -s "$port_file" ]; do kill -0 "$ias_pid"; sleep 0.1; done

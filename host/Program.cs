@@ -73,8 +73,10 @@ public static class Host {
 		lines.Add("level: " + (LevelManager.playing ? LevelManager.currentLevelID.ToString() : LevelManager.loading ? "loading" : "none"));
 		if (Motorcycle_Controller.self != null)
 			lines.Add("truck: at " + Motorcycle_Controller.self.transform.position + " speed " + Motorcycle_Controller.self.body.velocity.magnitude.ToString("0.0"));
-		if (Persistent.isToastShowing) lines.Add("toast: " + Persistent.lastToastText);
+		if (Persistent.isToastShowing && Persistent.lastToastText != "") lines.Add("toast: " + Persistent.lastToastText);
 		lines.AddRange(Texts().Select(t => "text " + t));
+		foreach (GameObject go in Engine.allObjects.Where(o => o.activeInHierarchy && o.GetComponent<MooAdvertButton>() != null && o.GetComponent<Renderer>().enabled))
+			lines.Add("advert " + go.name + ": " + go.GetComponent<Renderer>().material.mainTexture.width + "x" + go.GetComponent<Renderer>().material.mainTexture.height + " image");
 		return string.Join("\n", lines);
 	}
 

@@ -68,6 +68,13 @@ public static class Scenes {
 		Add<Camera>(new GameObject("CAM_Loading"));
 	}
 
+	/// <summary>An advert button: hidden until MooAdvertButton.setTexture gives it an advert's image.</summary>
+	static MooAdvertButton Advert(string name, GameObject parent, float x, float y) {
+		GameObject go = Button(name, parent, x, y, name, typeof(MooAdvertButton));
+		Add<MeshRenderer>(go).enabled = false;
+		return go.GetComponent<MooAdvertButton>();
+	}
+
 	static GameObject Menu(GameObject manager, string name, Type type, params string[] buttons) {
 		GameObject menu = Make(name, manager, type);
 		for (int i = 0; i < buttons.Length; i++) Button(buttons[i], menu, -6 + 1.5f * i, -3, buttons[i]);
@@ -78,17 +85,17 @@ public static class Scenes {
 	static void BuildMain() {
 		GameObject persistentObject = new GameObject("Persistent");
 		Persistent persistent = Add<Persistent>(persistentObject);
-		GameObject gui = new GameObject("GUI_MAIN");
-		gui.transform.position = new Vector3(0, 1000, 0);
-		GameObject guiCam = At(Make("CAM_GUI", gui, typeof(Camera), typeof(MooCam)), 0, 0, -10);
-		guiCam.GetComponent<Camera>().orthographic = true;
+		// The GUI sits far above the levels: gui_main (HUD, controls, hints), which the exit screen
+		// switches off, the GUI camera, and the menus.
+		GameObject gui = At(new GameObject("GUI_MAIN"), 0, 1000);
+		At(Make("CAM_GUI", null, typeof(Camera), typeof(MooCam)), 0, 1000, -10).GetComponent<Camera>().orthographic = true;
 
 		GameObject mainCamera = Make("MainCamera", null, typeof(Camera), typeof(CameraFollow2D));
 		mainCamera.tag = "MainCamera";
 		mainCamera.transform.position = new Vector3(0, 4, -15);
 
-		GameObject manager = Make("MooManager", gui, typeof(MooManager));
-		Menu(manager, "moo_intro", typeof(Moo_Intro), "play", "moregames");
+		GameObject manager = At(Make("MooManager", null, typeof(MooManager)), 0, 1000);
+		Advert("adholder", Menu(manager, "moo_intro", typeof(Moo_Intro), "play", "moregames"), 3, -3);
 		Moo_LevelFailed failed = Menu(manager, "moo_levelfailed", typeof(Moo_LevelFailed)).GetComponent<Moo_LevelFailed>();
 		Wire(failed);
 		Button("retry", failed.panel_normal, -6, -3, "retry");
@@ -120,9 +127,9 @@ public static class Scenes {
 		Wire(Menu(manager, "moo_levelpassedsimple", typeof(Moo_LevelPassedSimple), "nextlevel", "shop").GetComponent<Moo_LevelPassedSimple>());
 		Menu(manager, "moo_levelpassed_last", typeof(Moo_LevelPassed_Last));
 		Moo_BackScreen back = Menu(manager, "moo_backscreen", typeof(Moo_BackScreen), "yes", "no").GetComponent<Moo_BackScreen>();
-		back.btn1 = At(Make("advert1", back.gameObject, typeof(MooAdvertButton), typeof(BoxCollider)), -4, 1).GetComponent<MooAdvertButton>();
-		back.btn2 = At(Make("advert2", back.gameObject, typeof(MooAdvertButton), typeof(BoxCollider)), 0, 1).GetComponent<MooAdvertButton>();
-		back.btn3 = At(Make("advert3", back.gameObject, typeof(MooAdvertButton), typeof(BoxCollider)), 4, 1).GetComponent<MooAdvertButton>();
+		back.btn1 = Advert("advert1", back.gameObject, -4, 1);
+		back.btn2 = Advert("advert2", back.gameObject, 0, 1);
+		back.btn3 = Advert("advert3", back.gameObject, 4, 1);
 		persistent.backScreen = back;
 		persistent.gui_main = gui;
 		persistent.toast1 = Make("toast1", persistentObject, typeof(GUIText)).GetComponent<GUIText>();

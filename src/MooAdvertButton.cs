@@ -23,7 +23,7 @@ public class MooAdvertButton : MooButton
         base.performClick();
         Debug.Log("got click");
         GoogleAnalytics.LogEvent("IAS: IAS Ad Clicked: " + currentURL);
-        Application.OpenURL(lastURL);
+        Application.OpenURL(currentURL);
     }
 
     void FixedUpdate()
@@ -39,8 +39,8 @@ public class MooAdvertButton : MooButton
         {
             if (fixedFrameCount % 20 == 0)
             {
-                currentURL = lastURL;
                 UnityEngine.Texture adTexture = IASConnect.getRandomTexture();
+                currentURL = lastURL;
                 setTexture(adTexture);
             }
         }

@@ -52,7 +52,7 @@ namespace UnityEngine {
 		static void FlushWake() {
 			if (building > 0) return;
 			while (pendingWake.Count > 0) {
-				Component[] list = pendingWake.ToArray();
+				Component[] list = pendingWake.OrderBy(c => objects.IndexOf(c.gameObject)).ToArray();
 				pendingWake.Clear();
 				foreach (Component c in list) if (!c.destroyed && c.gameObject.activeInHierarchy) Wake(c);
 			}
@@ -212,7 +212,7 @@ namespace UnityEngine {
 			for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 		}

@@ -20,7 +20,7 @@ static class AdServer {
 		while (!File.Exists(Path.Combine(root, "stubs", "ias", "server.py"))) root = Path.GetDirectoryName(root);
 		server = Process.Start(new ProcessStartInfo("python3", "stubs/ias/server.py 0") { WorkingDirectory = root, RedirectStandardOutput = true });
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.StandardOutput.ReadLine());
-		AppDomain.CurrentDomain.ProcessExit += (s, e) => server.Kill();
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => server.Kill(true);
 	}
 }
 
