@@ -135,8 +135,9 @@ public static class Scenes {
 		ControlHandler controls = Make("ControlHandler", gui, typeof(ControlHandler)).GetComponent<ControlHandler>();
 		controls.btnExit = Button("btn_exit", controls.gameObject, 7, 4, "global_exit").GetComponent<MooButton>();
 		controls.btnRestart = Button("btn_restart", controls.gameObject, 5.5f, 4, "global_restart").GetComponent<MooButton>();
-		controls.joystick = At(Make("joystick", controls.gameObject, typeof(MooJoystick), typeof(BoxCollider)), -6, -3.5f).GetComponent<MooJoystick>();
-		controls.throttleStick = At(Make("throttleStick", controls.gameObject, typeof(MooJoystick), typeof(BoxCollider)), 6, -3.5f).GetComponent<MooJoystick>();
+		controls.joystick = At(Make("joystick", controls.gameObject, typeof(MooJoystick), typeof(MooClick), typeof(BoxCollider)), -6, -3.5f).GetComponent<MooJoystick>();
+		controls.throttleStick = At(Make("throttleStick", controls.gameObject, typeof(MooJoystick), typeof(MooClick), typeof(BoxCollider)), 6, -3.5f).GetComponent<MooJoystick>();
+		controls.throttleStick.verticalOnly = true;
 		Wire(controls.joystick, "myClick");
 		Wire(controls.throttleStick, "myClick");
 		Wire(controls);
@@ -169,7 +170,7 @@ public static class Scenes {
 		GameObject root = Make("lev_" + level, null, typeof(LevelDetails));
 		Vector3 one = Vector3.one;
 		Box("ground", root, 180, -0.5f, new Vector3(400, 1, 20), false, "Untagged");
-		Box("lava", root, -15, 0.2f, new Vector3(6, 1, 20), true, "IgnorePlane", typeof(LavaTrigger)).layer = 4;
+		Box("lava", root, -15, 0.5f, new Vector3(6, 3, 20), true, "IgnorePlane", typeof(LavaTrigger)).layer = 4;
 		Box("coin", root, 10, 1, one, true, "IgnorePlane", typeof(CCollectable));
 		Box("star", root, 14, 1, one, true, "IgnorePlane", typeof(CCollectable)).GetComponent<CCollectable>().isStar = true;
 		Box("boost", root, 20, 1, one, true, "Missile", typeof(CMissile));

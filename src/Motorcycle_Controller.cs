@@ -779,6 +779,7 @@ public class Motorcycle_Controller : MonoBehaviour
         suspensionRR.setSteerAngle(0f);
 
         bool lastGroundFlag = isGrounded;
+        onGround = lastGroundFlag;
         bool lastAllGroundedFlag = isAllGrounded;
         
         //roll correction
