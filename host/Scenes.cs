@@ -88,8 +88,10 @@ public static class Scenes {
 		mainCamera.transform.position = new Vector3(0, 4, -15);
 
 		GameObject manager = Make("MooManager", gui, typeof(MooManager));
-		Menu(manager, "moo_intro", typeof(Moo_Intro), "play", "moregames");
+		// Banner places per menu (scene data): bottom on the intro, top on the result / level select.
+		Menu(manager, "moo_intro", typeof(Moo_Intro), "play", "moregames").GetComponent<MooMenu>().botomBanner = true;
 		Moo_LevelFailed failed = Menu(manager, "moo_levelfailed", typeof(Moo_LevelFailed)).GetComponent<Moo_LevelFailed>();
+		failed.topBanner = true;
 		Wire(failed);
 		Button("retry", failed.panel_normal, -6, -3, "retry");
 		Button("changelevel", failed.panel_normal, -4.5f, -3, "changelevel");
@@ -101,17 +103,19 @@ public static class Scenes {
 			Wire(b, "myClick");
 		}
 		Menu(manager, "moo_loading", typeof(Moo_LoadingScreen));
-		GameObject brief = Menu(manager, "moo_brief", typeof(Moo_Brief));
+		GameObject brief = Menu(manager, "moo_brief", typeof(Moo_Brief), "start");
 		Wire(Add<BriefReader>(brief));
 		Moo_MessageBox box = Menu(manager, "moo_messagebox", typeof(Moo_MessageBox)).GetComponent<Moo_MessageBox>();
 		box.btn_yes = Button("yes", box.gameObject, -3, -3, "yes").GetComponent<MooButton>();
 		box.btn_no = Button("no", box.gameObject, -1.5f, -3, "no").GetComponent<MooButton>();
 		box.btn_ok = Button("ok", box.gameObject, 0, -3, "ok").GetComponent<MooButton>();
 		Wire(box);
-		Moo_VSelect vselect = Menu(manager, "moo_vselect", typeof(Moo_VSelect), "next", "prev", "play", "back", "buy").GetComponent<Moo_VSelect>();
-		vselect.loadSpots = new[] { Make("loadSpot", vselect.gameObject) };
-		vselect.displayPlanes = new GameObject[2];
-		vselect.cameraPositions = new[] { Make("cameraPosition", vselect.gameObject) };
+		Moo_VSelect vselect = Menu(manager, "moo_vselect", typeof(Moo_VSelect), "next", "prev", "play", "back", "buy", "shop").GetComponent<Moo_VSelect>();
+		vselect.loadSpots = new[] { Make("loadSpot0", vselect.gameObject), Make("loadSpot1", vselect.gameObject) };
+		vselect.displayPlanes = new GameObject[5];
+		vselect.cameraPositions = new[] { Make("cameraPosition0", vselect.gameObject), Make("cameraPosition1", vselect.gameObject) };
+		vselect.btn_play = vselect.transform.Find("play").gameObject;
+		vselect.btn_buy = vselect.transform.Find("buy").gameObject;
 		Wire(vselect, "btn_debug_play");
 		Menu(manager, "moo_levelselectsimple", typeof(Moo_LevelSelectSimple), "freeplay", "back");
 		Wire(Menu(manager, "moo_shop", typeof(Moo_Shop), "back").GetComponent<Moo_Shop>());
@@ -124,15 +128,23 @@ public static class Scenes {
 		back.btn2 = At(Make("advert2", back.gameObject, typeof(MooAdvertButton), typeof(BoxCollider)), 0, 1).GetComponent<MooAdvertButton>();
 		back.btn3 = At(Make("advert3", back.gameObject, typeof(MooAdvertButton), typeof(BoxCollider)), 4, 1).GetComponent<MooAdvertButton>();
 		persistent.backScreen = back;
-		persistent.gui_main = gui;
+		// The exit screen hides gui_main (HUD, controls, hints) and must stay visible itself, so
+		// gui_main does not hold the menus.
+		GameObject guiMain = Make("gui_main", gui);
+		persistent.gui_main = guiMain;
 		persistent.toast1 = Make("toast1", persistentObject, typeof(GUIText)).GetComponent<GUIText>();
 		persistent.toast2 = Make("toast2", persistentObject, typeof(GUIText)).GetComponent<GUIText>();
 
-		MooHud hud = Make("MooHud", gui, typeof(MooHud)).GetComponent<MooHud>();
-		Wire(hud, "dbg0", "dbg1", "dbg2", "dbg4");
-		string[] globals = { "global_exit", "global_endlevel", "global_restart", "global_resetgame", "global_addcash", "global_showcheatoptions", "global_hidecheats", "global_hidegui", "global_finish", "global_moregames" };
+		MooHud hud = Make("MooHud", guiMain, typeof(MooHud)).GetComponent<MooHud>();
+		Wire(hud);
+		string[] globals = { "global_exit", "global_endlevel", "global_restart", "global_moregames" };
 		for (int i = 0; i < globals.Length; i++) Button(globals[i], hud.inGameMenu, -6 + 1.3f * i, 2, globals[i]);
-		ControlHandler controls = Make("ControlHandler", gui, typeof(ControlHandler)).GetComponent<ControlHandler>();
+		// Cheat buttons do nothing while the game is paused for a hint, as it is while the in-game
+		// panel is open, so they sit on the debug panels: dbg0 opens the others.
+		Button("global_showcheatoptions", hud.dbg0, -7.5f, 4, "global_showcheatoptions");
+		string[] cheats = { "global_addcash", "global_resetgame", "global_hidecheats", "global_hidegui" };
+		for (int i = 0; i < cheats.Length; i++) Button(cheats[i], hud.dbg1, -6 + 1.3f * i, 3, cheats[i]);
+		ControlHandler controls = Make("ControlHandler", guiMain, typeof(ControlHandler)).GetComponent<ControlHandler>();
 		controls.btnExit = Button("btn_exit", controls.gameObject, 7, 4, "global_exit").GetComponent<MooButton>();
 		controls.btnRestart = Button("btn_restart", controls.gameObject, 5.5f, 4, "global_restart").GetComponent<MooButton>();
 		controls.joystick = At(Make("joystick", controls.gameObject, typeof(MooJoystick), typeof(BoxCollider)), -6, -3.5f).GetComponent<MooJoystick>();
@@ -140,7 +152,10 @@ public static class Scenes {
 		Wire(controls.joystick, "myClick");
 		Wire(controls.throttleStick, "myClick");
 		Wire(controls);
-		Wire(Make("Instructor", gui, typeof(Instructor)).GetComponent<Instructor>());
+		Instructor instructor = Make("Instructor", guiMain, typeof(Instructor)).GetComponent<Instructor>();
+		Wire(instructor);
+		// Ends the shown hint; it shows with the hint's panel.
+		Button("global_finish", instructor.backPanel.gameObject, 1.5f, 3.5f, "global_finish");
 		Moo_ScoreDisplay score = Make("Moo_ScoreDisplay", hud.scoreDisplay, typeof(Moo_ScoreDisplay)).GetComponent<Moo_ScoreDisplay>();
 		score.mooList = new MooSubText[Moo_ScoreDisplay.SCORE_LENGTH];
 		for (int i = 0; i < score.mooList.Length; i++) score.mooList[i] = Make("score" + i, score.gameObject, typeof(MooSubText)).GetComponent<MooSubText>();

@@ -56,9 +56,11 @@ public class MooMenu : MonoBehaviour
 
     private void clearTweenie()
     {
-        // Destroys only the tween object; lastTweenie itself is not cleared here.
+        // Stops the tween at once, as its object is only destroyed at the end of the frame;
+        // lastTweenie itself is not cleared here.
         if (this.lastTweenie != null)
         {
+            this.lastTweenie.enabled = false;
             UnityEngine.Object.Destroy(this.lastTweenie.gameObject);
         }
     }
@@ -202,9 +204,9 @@ public class MooMenu : MonoBehaviour
         }
         else
         {
-            // Without animation the menu jumps straight to full size; Update then finishes the
+            // Without animation the menu jumps straight to its end size; Update then finishes the
             // state change.
-            base.transform.localScale = new Vector3(1f, 1f, 1f);
+            base.transform.localScale = new Vector3(end, end, 1f);
         }
     }
 

@@ -97,6 +97,8 @@ namespace UnityEngine {
 		internal float Cast(Ray ray, out Vector3 normal) {
 			normal = Vector3.up;
 			Vector3 o = transform.InverseTransformPoint(ray.origin), d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+			// A box scaled to nothing (a portal shrinking away) can't be hit.
+			if (d.sqrMagnitude == 0) return -1;
 			Bounds box = new Bounds(boxCenter, boxSize);
 			float t = box.IntersectRay(new Ray(o, d));
 			if (t < 0) return -1;

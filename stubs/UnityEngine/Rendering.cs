@@ -71,6 +71,7 @@ namespace UnityEngine {
 		public Texture texture;
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 	}
+	[RequireComponent(typeof(MeshRenderer))]
 	public class TextMesh : Component {
 		public string text = "";
 		public Color color = Color.white;
