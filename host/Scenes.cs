@@ -95,8 +95,12 @@ public static class Scenes {
 		mainCamera.transform.position = new Vector3(0, 4, -15);
 
 		GameObject manager = At(Make("MooManager", null, typeof(MooManager)), 0, 1000);
-		Advert("adholder", Menu(manager, "moo_intro", typeof(Moo_Intro), "play", "moregames"), 3, -3);
+		// Banner places per menu (scene data): bottom on the intro, top on the result / level select.
+		GameObject intro = Menu(manager, "moo_intro", typeof(Moo_Intro), "play", "moregames");
+		intro.GetComponent<MooMenu>().botomBanner = true;
+		Advert("adholder", intro, 3, -3);
 		Moo_LevelFailed failed = Menu(manager, "moo_levelfailed", typeof(Moo_LevelFailed)).GetComponent<Moo_LevelFailed>();
+		failed.topBanner = true;
 		Wire(failed);
 		Button("retry", failed.panel_normal, -6, -3, "retry");
 		Button("changelevel", failed.panel_normal, -4.5f, -3, "changelevel");
@@ -108,17 +112,19 @@ public static class Scenes {
 			Wire(b, "myClick");
 		}
 		Menu(manager, "moo_loading", typeof(Moo_LoadingScreen));
-		GameObject brief = Menu(manager, "moo_brief", typeof(Moo_Brief));
+		GameObject brief = Menu(manager, "moo_brief", typeof(Moo_Brief), "start");
 		Wire(Add<BriefReader>(brief));
 		Moo_MessageBox box = Menu(manager, "moo_messagebox", typeof(Moo_MessageBox)).GetComponent<Moo_MessageBox>();
 		box.btn_yes = Button("yes", box.gameObject, -3, -3, "yes").GetComponent<MooButton>();
 		box.btn_no = Button("no", box.gameObject, -1.5f, -3, "no").GetComponent<MooButton>();
 		box.btn_ok = Button("ok", box.gameObject, 0, -3, "ok").GetComponent<MooButton>();
 		Wire(box);
-		Moo_VSelect vselect = Menu(manager, "moo_vselect", typeof(Moo_VSelect), "next", "prev", "play", "back", "buy").GetComponent<Moo_VSelect>();
-		vselect.loadSpots = new[] { Make("loadSpot", vselect.gameObject) };
-		vselect.displayPlanes = new GameObject[2];
-		vselect.cameraPositions = new[] { Make("cameraPosition", vselect.gameObject) };
+		Moo_VSelect vselect = Menu(manager, "moo_vselect", typeof(Moo_VSelect), "next", "prev", "play", "back", "buy", "shop").GetComponent<Moo_VSelect>();
+		vselect.loadSpots = new[] { Make("loadSpot0", vselect.gameObject), Make("loadSpot1", vselect.gameObject) };
+		vselect.displayPlanes = new GameObject[5];
+		vselect.cameraPositions = new[] { Make("cameraPosition0", vselect.gameObject), Make("cameraPosition1", vselect.gameObject) };
+		vselect.btn_play = vselect.transform.Find("play").gameObject;
+		vselect.btn_buy = vselect.transform.Find("buy").gameObject;
 		Wire(vselect, "btn_debug_play");
 		Menu(manager, "moo_levelselectsimple", typeof(Moo_LevelSelectSimple), "freeplay", "back");
 		Wire(Menu(manager, "moo_shop", typeof(Moo_Shop), "back").GetComponent<Moo_Shop>());
@@ -136,9 +142,14 @@ public static class Scenes {
 		persistent.toast2 = Make("toast2", persistentObject, typeof(GUIText)).GetComponent<GUIText>();
 
 		MooHud hud = Make("MooHud", gui, typeof(MooHud)).GetComponent<MooHud>();
-		Wire(hud, "dbg0", "dbg1", "dbg2", "dbg4");
-		string[] globals = { "global_exit", "global_endlevel", "global_restart", "global_resetgame", "global_addcash", "global_showcheatoptions", "global_hidecheats", "global_hidegui", "global_finish", "global_moregames" };
+		Wire(hud);
+		string[] globals = { "global_exit", "global_endlevel", "global_restart", "global_moregames" };
 		for (int i = 0; i < globals.Length; i++) Button(globals[i], hud.inGameMenu, -6 + 1.3f * i, 2, globals[i]);
+		// Cheat buttons do nothing while the game is paused for a hint, as it is while the in-game
+		// panel is open, so they sit on the debug panels: dbg0 opens the others.
+		Button("global_showcheatoptions", hud.dbg0, -7.5f, 4, "global_showcheatoptions");
+		string[] cheats = { "global_addcash", "global_resetgame", "global_hidecheats", "global_hidegui" };
+		for (int i = 0; i < cheats.Length; i++) Button(cheats[i], hud.dbg1, -6 + 1.3f * i, 3, cheats[i]);
 		ControlHandler controls = Make("ControlHandler", gui, typeof(ControlHandler)).GetComponent<ControlHandler>();
 		controls.btnExit = Button("btn_exit", controls.gameObject, 7, 4, "global_exit").GetComponent<MooButton>();
 		controls.btnRestart = Button("btn_restart", controls.gameObject, 5.5f, 4, "global_restart").GetComponent<MooButton>();
@@ -148,7 +159,10 @@ public static class Scenes {
 		Wire(controls.joystick, "myClick");
 		Wire(controls.throttleStick, "myClick");
 		Wire(controls);
-		Wire(Make("Instructor", gui, typeof(Instructor)).GetComponent<Instructor>());
+		Instructor instructor = Make("Instructor", gui, typeof(Instructor)).GetComponent<Instructor>();
+		Wire(instructor);
+		// Ends the shown hint; it shows with the hint's panel.
+		Button("global_finish", instructor.backPanel.gameObject, 1.5f, 3.5f, "global_finish");
 		Moo_ScoreDisplay score = Make("Moo_ScoreDisplay", hud.scoreDisplay, typeof(Moo_ScoreDisplay)).GetComponent<Moo_ScoreDisplay>();
 		score.mooList = new MooSubText[Moo_ScoreDisplay.SCORE_LENGTH];
 		for (int i = 0; i < score.mooList.Length; i++) score.mooList[i] = Make("score" + i, score.gameObject, typeof(MooSubText)).GetComponent<MooSubText>();
