@@ -68,6 +68,14 @@ public static class Scenes {
 		Add<Camera>(new GameObject("CAM_Loading"));
 	}
 
+	/// <summary>An upgrade button of type 0..3 (speed, torque, suspension, tilt); in the in-game panel it buys at once.</summary>
+	static void Upgrade(string name, GameObject parent, float x, float y, int type, bool inGamePanel) {
+		MooUpgradeButton b = Button(name, parent, x, y, "upgrade", typeof(MooUpgradeButton)).GetComponent<MooUpgradeButton>();
+		b.type = type;
+		b.hideIngamePanel = inGamePanel;
+		Wire(b, "myClick");
+	}
+
 	static GameObject Menu(GameObject manager, string name, Type type, params string[] buttons) {
 		GameObject menu = Make(name, manager, type);
 		for (int i = 0; i < buttons.Length; i++) Button(buttons[i], menu, -6 + 1.5f * i, -3, buttons[i]);
@@ -95,6 +103,7 @@ public static class Scenes {
 		Button("changelevel", failed.panel_normal, -4.5f, -3, "changelevel");
 		Button("shop", failed.panel_normal, -3, -3, "shop");
 		Button("back", failed.btn_back, 4.5f, -3, "back");
+		for (int i = 0; i < 4; i++) Upgrade("upgrade_" + i, failed.panel_normal, -4.5f + 1.5f * i, 1.5f, i, false);
 		for (int i = 0; i < LevelCount; i++) {
 			MooLevelButton b = Button("level_" + (i + 1), failed.panel_select, -6 + 1.5f * i, 0, "level", typeof(MooLevelButton)).GetComponent<MooLevelButton>();
 			b.myID = i;
@@ -115,8 +124,17 @@ public static class Scenes {
 		Wire(vselect, "btn_debug_play");
 		Menu(manager, "moo_levelselectsimple", typeof(Moo_LevelSelectSimple), "freeplay", "back");
 		Wire(Menu(manager, "moo_shop", typeof(Moo_Shop), "back").GetComponent<Moo_Shop>());
-		Wire(Menu(manager, "moo_infomenu", typeof(Moo_InfoMenu)).GetComponent<Moo_InfoMenu>(), "btn_buy", "btn_back");
-		Wire(Menu(manager, "moo_purchase", typeof(Moo_Purchase), "back", "multibutton").GetComponent<Moo_Purchase>());
+		Moo_InfoMenu info = Menu(manager, "moo_infomenu", typeof(Moo_InfoMenu), "buy", "back").GetComponent<Moo_InfoMenu>();
+		info.btn_buy = info.transform.Find("buy").GetComponent<MooButton>();
+		info.btn_back = info.transform.Find("back").GetComponent<MooButton>();
+		Wire(info);
+		// The shop's purchase buttons (myString = SKU) sit under its clickguard, its multibutton on the overlay panel.
+		Moo_Purchase purchase = Menu(manager, "moo_purchase", typeof(Moo_Purchase), "back").GetComponent<Moo_Purchase>();
+		Wire(purchase);
+		Button("multibutton", purchase.overpanel, 0, -1, "multibutton");
+		GameObject guard = Make("clickguard", purchase.gameObject);
+		string[] skus = { IABHandler.purchase_string_01, IABHandler.purchase_string_02, IABHandler.purchase_string_03 };
+		for (int i = 0; i < skus.Length; i++) Button(skus[i], guard, -3 + 3 * i, 1, skus[i]);
 		Wire(Menu(manager, "moo_levelpassedsimple", typeof(Moo_LevelPassedSimple), "nextlevel", "shop").GetComponent<Moo_LevelPassedSimple>());
 		Menu(manager, "moo_levelpassed_last", typeof(Moo_LevelPassed_Last));
 		Moo_BackScreen back = Menu(manager, "moo_backscreen", typeof(Moo_BackScreen), "yes", "no").GetComponent<Moo_BackScreen>();
@@ -132,6 +150,7 @@ public static class Scenes {
 		Wire(hud, "dbg0", "dbg1", "dbg2", "dbg4");
 		string[] globals = { "global_exit", "global_endlevel", "global_restart", "global_resetgame", "global_addcash", "global_showcheatoptions", "global_hidecheats", "global_hidegui", "global_finish", "global_moregames" };
 		for (int i = 0; i < globals.Length; i++) Button(globals[i], hud.inGameMenu, -6 + 1.3f * i, 2, globals[i]);
+		for (int i = 0; i < 4; i++) Upgrade("ingame_upgrade_" + i, hud.inGameMenu, -4.5f + 1.5f * i, 0.5f, i, true);
 		ControlHandler controls = Make("ControlHandler", gui, typeof(ControlHandler)).GetComponent<ControlHandler>();
 		controls.btnExit = Button("btn_exit", controls.gameObject, 7, 4, "global_exit").GetComponent<MooButton>();
 		controls.btnRestart = Button("btn_restart", controls.gameObject, 5.5f, 4, "global_restart").GetComponent<MooButton>();

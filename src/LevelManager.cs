@@ -47,8 +47,8 @@ public class LevelManager : MonoBehaviour
         }
         set
         {
-            _numplays_cache = -1; // Invalidate cache
             PlayerPrefs.SetInt("numPlays", LevelManager.numPlays + 1);
+            _numplays_cache = -1; // Invalidate cache
             PlayerPrefs.Save();
         }
     }

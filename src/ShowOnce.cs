@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Hides the object from the second play onward.
+/// Hides the object once a play has begun.
 /// </summary>
 public class ShowOnce : MonoBehaviour
 {
