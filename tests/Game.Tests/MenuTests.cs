@@ -194,7 +194,7 @@ public class MenuTests {
 		Host.Frames(10);
 		Host.Click("global_showcheatoptions");
 		Host.Click("global_hidegui");
-		Assert.False(MooCam.self.transform.parent.gameObject.activeSelf);
+		Assert.Null(GameObject.Find("GUI_MAIN"));
 		GameRun.ToIntro(RuntimePlatform.WindowsEditor);
 		Host.Click("global_showcheatoptions");
 		Host.Click("global_resetgame");
