@@ -253,7 +253,9 @@ public static class Scenes {
 			GameObject w = At(Make(name, wheels), z, -0.5f, x);
 			w.SetActive(false);
 			Suspension s = Add<Suspension>(w, s => { s.springVal = 5000; s.dampVal = 500; s.maxTravel = 0.5f; });
+			// A wheel that breaks off in a crash is a harmless contact for a truck that comes after.
 			s.vanityObject = Make("wheel", w, typeof(BoxCollider));
+			s.vanityObject.tag = "IgnorePlane";
 			s.vanityObject.GetComponent<BoxCollider>().isTrigger = true;
 			w.SetActive(true);
 			return s;

@@ -275,9 +275,6 @@ public class LevelManager : MonoBehaviour
         ControlHandler.throttleDown = false;
         if (bikeInstance != null)
         {
-            // Wheels that broke off in a crash no longer sit under the truck, so they go with it.
-            Motorcycle_Controller bike = bikeInstance.GetComponent<Motorcycle_Controller>();
-            foreach (Suspension s in new[] { bike.suspensionFL, bike.suspensionFR, bike.suspensionRL, bike.suspensionRR }) UnityEngine.Object.Destroy(s.vanityObject);
             UnityEngine.Object.Destroy(bikeInstance);
         }
         bike_has_loaded = false;

@@ -46,7 +46,7 @@ public class AdvertTests {
 	}
 
 	[Fact]
-	public void AdvertsDownloadAndAnAdvertButtonShowsOne() {
+	public void J17_AdvertsDownloadAndAnAdvertButtonShowsOne() {
 		GameRun.ToIntro();
 		FramesUntil(() => IASConnect.downloadedAdverts.Count == 5);
 		MooAdvertButton holder = GameObject.Find("adholder").GetComponent<MooAdvertButton>();
