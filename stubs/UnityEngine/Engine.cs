@@ -129,7 +129,6 @@ namespace UnityEngine {
 			}
 			Time.time = newTime;
 			Time.deltaTime = frameTime * Time.timeScale;
-			Time.frameCount++;
 			StartPending();
 			Broadcast("Update");
 			foreach (CoroutineState co in coroutines.ToArray()) co.Step();

@@ -73,12 +73,6 @@ namespace UnityEngine {
 			foreach (Component c in components) if (!c.destroyed && t.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public T GetComponentInChildren<T>() where T : class {
-			T c = GetComponent<T>();
-			if (c != null) return c;
-			foreach (Transform child in transform.children) if (child.gameObject.activeInHierarchy && (c = child.gameObject.GetComponentInChildren<T>()) != null) return c;
-			return null;
-		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(string typeName) {
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
@@ -126,7 +120,6 @@ namespace UnityEngine {
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
-		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { gameObject.SendMessage(method, value, options); }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -134,8 +127,6 @@ namespace UnityEngine {
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Light light { get { return GetComponent<Light>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 	}
 
@@ -149,7 +140,6 @@ namespace UnityEngine {
 			MethodInfo m = Engine.FindMethod(GetType(), methodName);
 			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { null }));
 		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable {
@@ -176,8 +166,6 @@ namespace UnityEngine {
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// Setting the parent keeps the world position, rotation and (as far as it can) scale.
@@ -212,7 +200,6 @@ namespace UnityEngine {
 			Vector3 v = Quaternion.Inverse(m_localRotation) * (p - m_localPosition);
 			return new Vector3(Div(v.x, m_localScale.x), Div(v.y, m_localScale.y), Div(v.z, m_localScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public void Rotate(Vector3 eulers) { m_localRotation = m_localRotation * Quaternion.Euler(eulers); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }

@@ -118,19 +118,19 @@ namespace UnityEngine {
 		internal override Vector3 boxSize { get { return size; } }
 	}
 
-	public struct JointSpring { public float spring, damper, targetPosition; }
-	public struct WheelFrictionCurve { public float extremumSlip, extremumValue, asymptoteSlip, asymptoteValue, stiffness; }
+	public struct JointSpring { public float spring, damper; }
+	public struct WheelFrictionCurve { public float stiffness; }
 	public struct WheelHit {
 		public Collider collider;
-		public Vector3 point, normal, forwardDir, sidewaysDir;
-		public float force, forwardSlip, sidewaysSlip;
+		public Vector3 point, normal;
+		public float sidewaysSlip;
 	}
 
 	public class WheelCollider : Collider {
 		public Vector3 center;
-		public float radius = 0.5f, suspensionDistance = 0.3f, mass = 1, motorTorque, brakeTorque, steerAngle;
+		public float radius = 0.5f, suspensionDistance = 0.3f, mass = 1, motorTorque, brakeTorque;
 		public JointSpring suspensionSpring = new JointSpring { spring = 5500, damper = 1000 };
-		public WheelFrictionCurve sidewaysFriction = new WheelFrictionCurve { stiffness = 1 }, forwardFriction = new WheelFrictionCurve { stiffness = 1 };
+		public WheelFrictionCurve sidewaysFriction = new WheelFrictionCurve { stiffness = 1 };
 		public float rpm { get; private set; }
 		internal override Vector3 boxCenter { get { return center; } }
 		internal override Vector3 boxSize { get { return Vector3.one * radius * 2; } }
@@ -138,7 +138,6 @@ namespace UnityEngine {
 		WheelHit lastHit;
 
 		public bool GetGroundHit(out WheelHit hit) { hit = lastHit; return grounded; }
-		public bool isGrounded { get { return grounded; } }
 
 		internal void Step(float dt, int wheelsOnBody) {
 			Rigidbody body = attachedRigidbody;
@@ -153,7 +152,7 @@ namespace UnityEngine {
 			if (!Physics.RaycastFiltered(new Ray(origin, -up), out hit, length, c => !c.isTrigger && !(c is WheelCollider) && c.attachedRigidbody != body && !Physics.Ignored(this, c)))
 				return;
 			grounded = true;
-			lastHit = new WheelHit { collider = hit.collider, point = hit.point, normal = hit.normal, forwardDir = fwd, sidewaysDir = side, sidewaysSlip = vs };
+			lastHit = new WheelHit { collider = hit.collider, point = hit.point, normal = hit.normal, sidewaysSlip = vs };
 			float compression = length - hit.distance;
 			float share = body.mass / Math.Max(1, wheelsOnBody);
 			float push = Math.Max(0, suspensionSpring.spring * compression - suspensionSpring.damper * Vector3.Dot(pointVelocity, up));
@@ -163,7 +162,6 @@ namespace UnityEngine {
 			force -= fwd * (Math.Sign(vf) * brake);
 			force -= side * (vs * share / dt * Math.Min(1, sidewaysFriction.stiffness));
 			body.AddForceAtPosition(force, origin);
-			lastHit.force = push;
 		}
 	}
 

@@ -37,6 +37,8 @@ namespace UnityEngine {
 	}
 	public class MeshRenderer : Renderer { }
 
+	public class Light : Behaviour { }
+
 	public class TrailRenderer : Renderer {
 		public float time;
 	}
@@ -77,9 +79,6 @@ namespace UnityEngine {
 		public Color color = Color.white;
 	}
 
-	public class Light : Behaviour {
-		public float intensity = 1;
-	}
 
 	public class ParticleSystem : Component {
 		public bool enableEmission = true;

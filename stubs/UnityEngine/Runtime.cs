@@ -10,7 +10,6 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time, deltaTime, fixedTime, timeScale = 1;
 		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount;
 	}
 
 	public static class Screen {
@@ -86,7 +85,7 @@ namespace UnityEngine {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch {
 		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
 	}
 	public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8 }
