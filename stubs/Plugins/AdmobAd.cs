@@ -17,11 +17,8 @@ public class AdmobAd {
 	public bool enabled = true;
 	public bool bannerLoaded = false;
 	public bool bannerShown = false;
-	public BannerAdType bannerType = BannerAdType.SmartBanner;
 	public AdLayout bannerLayout = AdLayout.CENTER_TOP;
 	public bool interstitialLoaded = false;
-	// The callers don't show what LoadInterstitialAd's flag means, so it is only kept.
-	public bool lastInterstitialFlag = false;
 
 	public void EnableAd() {
 		enabled = true;
@@ -35,7 +32,6 @@ public class AdmobAd {
 
 	public void LoadBannerAd(BannerAdType type, AdLayout layout) {
 		if (!enabled) { Debug.Log("AdmobAd: ads disabled, banner not loaded"); return; }
-		bannerType = type;
 		bannerLayout = layout;
 		bannerLoaded = true;
 		Debug.Log("AdmobAd: banner loaded, " + type + " at " + layout);
@@ -54,7 +50,6 @@ public class AdmobAd {
 	}
 
 	public void LoadInterstitialAd(bool flag) {
-		lastInterstitialFlag = flag;
 		if (!enabled) { Debug.Log("AdmobAd: ads disabled, interstitial not loaded"); return; }
 		interstitialLoaded = true;
 		Debug.Log("AdmobAd: interstitial loaded (" + flag + ")");
