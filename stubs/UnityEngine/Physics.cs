@@ -65,12 +65,13 @@ namespace UnityEngine {
 			RestOnGround();
 		}
 
-		// The body does not sink into a solid collider below its centre: it is lifted onto it.
+		// The body does not sink into a solid static collider (one with no rigid body) below its centre:
+		// it is lifted onto it. Other bodies are no ground here.
 		void RestOnGround() {
 			Bounds? b = Physics.SolidBounds(this);
 			if (!b.HasValue) return;
 			RaycastHit hit;
-			if (Physics.RaycastFiltered(new Ray(b.Value.center + Vector3.up * b.Value.extents.y, Vector3.down), out hit, b.Value.size.y, c => !c.isTrigger && !(c is WheelCollider) && c.attachedRigidbody != this)) {
+			if (Physics.RaycastFiltered(new Ray(b.Value.center + Vector3.up * b.Value.extents.y, Vector3.down), out hit, b.Value.size.y, c => !c.isTrigger && c.attachedRigidbody == null)) {
 				transform.position += Vector3.up * (b.Value.size.y - hit.distance);
 				if (velocity.y < 0) velocity.y = 0;
 			}
@@ -149,7 +150,7 @@ namespace UnityEngine {
 			Vector3 pointVelocity = body.velocity + Vector3.Cross(body.angularVelocity, origin - body.worldCenterOfMass);
 			float vf = Vector3.Dot(pointVelocity, fwd), vs = Vector3.Dot(pointVelocity, side);
 			rpm = vf / (2 * Mathf.PI * radius) * 60;
-			if (!Physics.RaycastFiltered(new Ray(origin, -up), out hit, length, c => !c.isTrigger && !(c is WheelCollider) && c.attachedRigidbody != body && !Physics.Ignored(this, c)))
+			if (!Physics.RaycastFiltered(new Ray(origin, -up), out hit, length, c => !c.isTrigger && c.attachedRigidbody == null && !Physics.Ignored(this, c)))
 				return;
 			grounded = true;
 			lastHit = new WheelHit { collider = hit.collider, point = hit.point, normal = hit.normal, sidewaysSlip = vs };

@@ -41,7 +41,6 @@ public class DrivingTests {
 
 	static string Notices() { return string.Join(" | ", Moo_ScoreDisplay.self.mooList.Select(m => m.text)); }
 
-	static T Get<T>(string name) where T : Component { return Engine.allObjects.First(o => o.name == name).GetComponent<T>(); }
 
 	[Fact]
 	public void J5_LoadLevelShowsLoadingThenPlaysLevelWithTruckAndHud() {
@@ -65,7 +64,7 @@ public class DrivingTests {
 
 		Put(42);
 		Host.Frames(3);
-		CSmashable smashable = Get<CSmashable>("smashable");
+		CSmashable smashable = GameRun.Get<CSmashable>("smashable");
 		Assert.True(smashable.smashed);
 		Put(30);
 		LevelManager.LoadLevel(2);
@@ -124,9 +123,9 @@ public class DrivingTests {
 	[Fact]
 	public void J8_DrivingThroughEachLevelObjectAndRestartResetsThem() {
 		Play(0);
-		Assert.True(Get<CCollectable>("coin").gameObject.activeSelf);
-		Assert.False(Get<CFan>("fan_0").gameObject.activeSelf);
-		CMovable prop = Get<CMovable>("prop");
+		Assert.True(GameRun.Get<CCollectable>("coin").gameObject.activeSelf);
+		Assert.False(GameRun.Get<CFan>("fan_0").gameObject.activeSelf);
+		CMovable prop = GameRun.Get<CMovable>("prop");
 		Input.keys.Add(KeyCode.UpArrow);
 		Until(() => M.transform.position.x > 9);
 		Assert.Equal(1, ScoreHandler.levelCash);
@@ -141,10 +140,10 @@ public class DrivingTests {
 		Until(() => M.transform.position.x > 35);
 		Assert.Equal(0, Motorcycle_Controller.lavaTime);
 		Until(() => M.transform.position.x > 41);
-		Assert.True(Get<CSmashable>("smashable").smashed);
+		Assert.True(GameRun.Get<CSmashable>("smashable").smashed);
 		Until(() => M.transform.position.x > 47);
 		Assert.Equal(RigidbodyConstraints.None, prop.rigidbody.constraints);
-		CFan fan = Get<CFan>("fan_0");
+		CFan fan = GameRun.Get<CFan>("fan_0");
 		Until(() => fan.state == CFan.FanState.fanning);
 		Assert.False(M.body.useGravity);
 		Until(() => Notices().Contains("Flipper!"));
@@ -156,7 +155,7 @@ public class DrivingTests {
 		Host.Click("btn_restart");
 		Host.Frames(130);
 		Assert.True(LevelManager.playing);
-		Assert.False(Get<CSmashable>("smashable").smashed);
+		Assert.False(GameRun.Get<CSmashable>("smashable").smashed);
 		Assert.Equal(RigidbodyConstraints.FreezeAll, prop.rigidbody.constraints);
 		Assert.Equal(new Vector3(48, 4, 0), prop.transform.position);
 		Assert.Equal(CFan.FanState.ready, fan.state);
@@ -312,7 +311,7 @@ public class DrivingTests {
 	[Fact]
 	public void PickupRegeneratesAfterResetTimeAndFanRunsOnTimeThenRests() {
 		Play(0);
-		CCollectable coin = Get<CCollectable>("coin");
+		CCollectable coin = GameRun.Get<CCollectable>("coin");
 		coin.resetTime = 0.5f;
 		foreach ((int wait, int gain) in new[] { (0, 1), (10, 0), (40, 1) }) {
 			int cash = ScoreHandler.levelCash;
@@ -325,7 +324,7 @@ public class DrivingTests {
 		Put(62);
 		M.lockPosition();
 		Host.Frames(5);
-		CFan fan = Get<CFan>("fan_0");
+		CFan fan = GameRun.Get<CFan>("fan_0");
 		Assert.Equal(CFan.FanState.fanning, fan.state);
 		Assert.True(!M.body.useGravity && M.source_fans.isPlaying);
 		Host.Frames(300);

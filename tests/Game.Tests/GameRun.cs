@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
@@ -51,5 +52,6 @@ public static class GameRun {
 		}
 	}
 
-	public static GameObject Find(string name) { return GameObject.Find(name); }
+	/// <summary>The named object's component, active or not.</summary>
+	public static T Get<T>(string name) where T : Component { return Engine.allObjects.First(o => o.name == name && o.GetComponent<T>() != null).GetComponent<T>(); }
 }

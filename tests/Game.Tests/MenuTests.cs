@@ -6,8 +6,7 @@ using Xunit;
 public class MenuTests {
 	static MooManager M { get { return MooManager.self; } }
 	static string Menu { get { return M.getCurrentMenuName(); } }
-	static T Get<T>(string name) where T : Component { return Engine.allObjects.First(o => o.name == name && o.GetComponent<T>() != null).GetComponent<T>(); }
-	static Moo_MessageBox Box { get { return Get<Moo_MessageBox>("moo_messagebox"); } }
+	static Moo_MessageBox Box { get { return GameRun.Get<Moo_MessageBox>("moo_messagebox"); } }
 
 	/// <summary>A fresh game with the tutorial done, at the intro.</summary>
 	static void Intro(RuntimePlatform platform = RuntimePlatform.Android) {
@@ -45,7 +44,7 @@ public class MenuTests {
 	/// <summary>Where the GUI camera shows the named object's collider on screen.</summary>
 	static Vector3 ScreenAt(string name, float dx = 0) {
 		Camera cam = MooCam.cam;
-		Vector3 d = Get<Collider>(name).bounds.center + new Vector3(dx, 0, 0) - cam.transform.position;
+		Vector3 d = GameRun.Get<Collider>(name).bounds.center + new Vector3(dx, 0, 0) - cam.transform.position;
 		float perUnit = Screen.height / 2f / cam.orthographicSize;
 		return new Vector3(Screen.width / 2f + Vector3.Dot(d, cam.transform.right) * perUnit, Screen.height / 2f + Vector3.Dot(d, cam.transform.up) * perUnit, 0);
 	}
@@ -76,7 +75,7 @@ public class MenuTests {
 		M.messageBoxYesNo("Sure?", "Really?", () => said.Add("no"), () => said.Add("yes"));
 		Host.Frames(1);
 		Assert.Equal("Sure?", Box.titleMesh.text);
-		Assert.False(Get<MooButton>("ok").gameObject.activeSelf);
+		Assert.False(GameRun.Get<MooButton>("ok").gameObject.activeSelf);
 		Assert.True(Host.Click("yes"));
 		Assert.Equal(new[] { "yes" }, said);
 		Host.Frames(1);
@@ -84,7 +83,7 @@ public class MenuTests {
 		Assert.Equal(0, ActiveMenus());
 		M.messageBoxOK("Done", "Fine", () => said.Add("ok"));
 		Host.Frames(1);
-		Assert.False(Get<MooButton>("yes").gameObject.activeSelf);
+		Assert.False(GameRun.Get<MooButton>("yes").gameObject.activeSelf);
 		Assert.True(Host.Click("ok"));
 		Assert.Equal(new[] { "yes", "ok" }, said);
 	}
@@ -96,10 +95,10 @@ public class MenuTests {
 		Host.Frames(120);
 		Host.Click("play");
 		Host.Frames(30);
-		MooLevelButton first = Get<MooLevelButton>("level_1"), fourth = Get<MooLevelButton>("level_4");
+		MooLevelButton first = GameRun.Get<MooLevelButton>("level_1"), fourth = GameRun.Get<MooLevelButton>("level_4");
 		Assert.Equal(new[] { true, true, false }, new[] { first.star1e, first.star2e, first.star3e }.Select(s => s.activeSelf));
 		Assert.True(first.star3d.activeSelf);
-		Assert.True(Get<MooLevelButton>("level_3").sub_enabled.activeSelf);
+		Assert.True(GameRun.Get<MooLevelButton>("level_3").sub_enabled.activeSelf);
 		Assert.True(fourth.sub_disabled.activeSelf);
 		Assert.Equal("x 4", fourth.text_required.text);
 
@@ -110,7 +109,7 @@ public class MenuTests {
 		Assert.Contains(">4<", Box.bodyMesh.text);
 		Host.Click("ok");
 		Assert.Equal("moo_levelfailed", Menu);
-		Assert.True(Get<Moo_LevelFailed>("moo_levelfailed").panel_select.activeSelf);
+		Assert.True(GameRun.Get<Moo_LevelFailed>("moo_levelfailed").panel_select.activeSelf);
 		Reloads(() => Host.Click("level_3"));
 		Assert.Equal(2, LevelManager.currentLevelID);
 	}
@@ -127,7 +126,7 @@ public class MenuTests {
 		Assert.True(ScoreHandler.totalCash > 0);
 		Assert.Equal(ScoreHandler.totalCash, PlayerPrefs.GetInt("totalCash"));
 		Host.Click("ok");
-		Moo_LevelFailed result = Get<Moo_LevelFailed>("moo_levelfailed");
+		Moo_LevelFailed result = GameRun.Get<Moo_LevelFailed>("moo_levelfailed");
 		Assert.Equal("moo_levelfailed", Menu);
 		Assert.Equal("Level Passed!", result.info_reason.text);
 		Assert.Equal(TT.blue(TT.price(ScoreHandler.levelCash)), result.info_cash.text);
@@ -146,9 +145,9 @@ public class MenuTests {
 		Reloads(() => Host.Key(KeyCode.Return, 1));
 		Skip();
 		Host.Click("changelevel");
-		Assert.True(Get<Moo_LevelFailed>("moo_levelfailed").panel_select.activeSelf);
+		Assert.True(GameRun.Get<Moo_LevelFailed>("moo_levelfailed").panel_select.activeSelf);
 		Host.Click("back");
-		Assert.True(Get<Moo_LevelFailed>("moo_levelfailed").panel_normal.activeSelf);
+		Assert.True(GameRun.Get<Moo_LevelFailed>("moo_levelfailed").panel_normal.activeSelf);
 		Host.Click("shop");
 		Assert.Equal("moo_purchase", Menu);
 		Host.Click("back");
@@ -179,7 +178,7 @@ public class MenuTests {
 		Assert.Single(Engine.openedURLs);
 		Reloads(() => Host.Click("global_restart"));
 		Skip();
-		Assert.Equal("Level skipped!", Get<Moo_LevelFailed>("moo_levelfailed").info_reason.text);
+		Assert.Equal("Level skipped!", GameRun.Get<Moo_LevelFailed>("moo_levelfailed").info_reason.text);
 	}
 
 	[Fact]
@@ -208,7 +207,7 @@ public class MenuTests {
 		Assert.False(MooHud.ingamePanelShowing);
 		Assert.True(Host.Click("global_finish"));
 		Assert.False(Persistent.isPausedForHint);
-		Assert.Equal("", Get<Instructor>("Instructor").instructorText.text);
+		Assert.Equal("", GameRun.Get<Instructor>("Instructor").instructorText.text);
 	}
 
 	[Fact]
@@ -258,12 +257,12 @@ public class MenuTests {
 		Intro();
 		LevelManager.ShowBrief(4);
 		Host.Frames(6);
-		string title = Get<BriefReader>("moo_brief").titleFont.text;
+		string title = GameRun.Get<BriefReader>("moo_brief").titleFont.text;
 		Assert.InRange(title.Length, 1, 6);
 		Assert.StartsWith(title, "Error locating mission details");
 		Host.Frames(120);
-		Assert.Equal("Error locating mission details", Get<BriefReader>("moo_brief").titleFont.text);
-		Assert.Equal("You're on your own!", Get<BriefReader>("moo_brief").contentFont.text);
+		Assert.Equal("Error locating mission details", GameRun.Get<BriefReader>("moo_brief").titleFont.text);
+		Assert.Equal("You're on your own!", GameRun.Get<BriefReader>("moo_brief").contentFont.text);
 		Reloads(() => Host.Click("start"));
 		Assert.Equal(4, LevelManager.currentLevelID);
 	}
