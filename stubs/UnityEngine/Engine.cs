@@ -62,7 +62,7 @@ namespace UnityEngine {
 			if (c.awoken || c.gameObject.template || buildingPrefab) return;
 			if (building > 0) { if (!pendingWake.Contains(c)) pendingWake.Add(c); return; }
 			c.awoken = true;
-			if (c is MonoBehaviour) Send(c, "Awake", null, false);
+			if (c is MonoBehaviour) Send(c, "Awake", null);
 		}
 
 		internal static void WakeTree(GameObject go) {
@@ -80,7 +80,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>Calls the named method if the component has one; true when it did.</summary>
-		internal static bool Send(Component c, string method, object value, bool withValue) {
+		internal static bool Send(Component c, string method, object value) {
 			MethodInfo m = FindMethod(c.GetType(), method);
 			if (m == null) return false;
 			int n = m.GetParameters().Length;
@@ -107,12 +107,12 @@ namespace UnityEngine {
 		}
 
 		static void Broadcast(string method, object value = null) {
-			foreach (MonoBehaviour b in Behaviours()) if (Live(b)) Send(b, method, value, value != null);
+			foreach (MonoBehaviour b in Behaviours()) if (Live(b)) Send(b, method, value);
 		}
 
 		static void StartPending() {
 			foreach (MonoBehaviour b in Behaviours())
-				if (!b.started && Live(b)) { b.started = true; Send(b, "Start", null, false); }
+				if (!b.started && Live(b)) { b.started = true; Send(b, "Start", null); }
 		}
 
 		/// <summary>Runs one frame of the player loop.</summary>
@@ -134,8 +134,8 @@ namespace UnityEngine {
 			foreach (CoroutineState co in coroutines.ToArray()) co.Step();
 			Broadcast("LateUpdate");
 			foreach (Camera cam in Camera.allCameras) {
-				foreach (Component c in cam.gameObject.components.ToArray()) if (c is MonoBehaviour && Live(c)) Send(c, "OnPreRender", null, false);
-				foreach (Component c in cam.gameObject.components.ToArray()) if (c is MonoBehaviour && Live(c)) Send(c, "OnPostRender", null, false);
+				foreach (Component c in cam.gameObject.components.ToArray()) if (c is MonoBehaviour && Live(c)) Send(c, "OnPreRender", null);
+				foreach (Component c in cam.gameObject.components.ToArray()) if (c is MonoBehaviour && Live(c)) Send(c, "OnPostRender", null);
 			}
 			foreach (KeyCode k in Input.pressedThisFrame) {
 				Event.current = new Event { type = EventType.KeyDown, keyCode = k };
@@ -167,7 +167,7 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static Object Clone(Object original, Action<GameObject> place) {
+		internal static Object Clone(Object original) {
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			building++;
@@ -176,7 +176,6 @@ namespace UnityEngine {
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
 			if (source.template) copy.activeSelf_ = true;
-			if (place != null) place(copy);
 			building--;
 			FlushWake();
 			WakeTree(copy);

@@ -35,11 +35,7 @@ namespace UnityEngine {
 				if (go.activeInHierarchy) foreach (Component c in go.components) if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
 			return found.ToArray();
 		}
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			Object o = Engine.Clone(original, (GameObject go) => { go.transform.position = position; go.transform.rotation = rotation; });
-			return o;
-		}
+		public static Object Instantiate(Object original) { return Engine.Clone(original); }
 	}
 
 	public class GameObject : Object {
@@ -62,7 +58,6 @@ namespace UnityEngine {
 
 		public bool activeSelf { get { return activeSelf_; } }
 		public bool activeInHierarchy { get { return !destroyed && !template && activeSelf_ && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value) {
 			activeSelf_ = value;
 			if (value && activeInHierarchy) Engine.WakeTree(this);
@@ -92,12 +87,11 @@ namespace UnityEngine {
 			return c;
 		}
 
-		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value, SendMessageOptions options) {
 			bool found = false;
 			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && !c.destroyed) found |= Engine.Send(c, method, value, true);
+				if (c is MonoBehaviour && !c.destroyed) found |= Engine.Send(c, method, value);
 			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
 
@@ -119,8 +113,6 @@ namespace UnityEngine {
 		public override string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
-		public void SendMessage(string method, object value, SendMessageOptions options) { gameObject.SendMessage(method, value, options); }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }

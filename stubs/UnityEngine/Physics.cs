@@ -193,8 +193,6 @@ namespace UnityEngine {
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return RaycastFiltered(ray, out hit, float.MaxValue, null); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return RaycastFiltered(ray, out hit, distance, null); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return RaycastFiltered(new Ray(origin, direction), out hit, distance, null); }
 
 		/// <summary>Hits enabled colliders' boxes, nearest first (wheel colliders are not solid).</summary>
 		internal static bool RaycastFiltered(Ray ray, out RaycastHit hit, float distance, Func<Collider, bool> filter) {
@@ -237,7 +235,7 @@ namespace UnityEngine {
 		static void Message(Collider to, string method, Collider other) {
 			if (to.destroyed || !to.gameObject.activeInHierarchy) return;
 			foreach (Component c in to.gameObject.components.ToArray())
-				if (c is MonoBehaviour && ((MonoBehaviour)c).enabled && !c.destroyed) Engine.Send(c, method, other, true);
+				if (c is MonoBehaviour && ((MonoBehaviour)c).enabled && !c.destroyed) Engine.Send(c, method, other);
 		}
 	}
 

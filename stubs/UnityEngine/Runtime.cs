@@ -28,7 +28,6 @@ namespace UnityEngine {
 	}
 
 	public static class Resources {
-		public static Object Load(string path) { return Engine.LoadResource(path); }
 		public static Object Load(string path, Type type) { return Engine.LoadResource(path); }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
@@ -63,9 +62,7 @@ namespace UnityEngine {
 		public static bool HasKey(string key) { return all.ContainsKey(key); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return HasKey(key) && int.TryParse(all[key], out int v) ? v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
 		public static float GetFloat(string key, float defaultValue) { return HasKey(key) && float.TryParse(all[key], NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return HasKey(key) ? all[key] : defaultValue; }
 		public static void SetInt(string key, int value) { all[key] = value.ToString(CultureInfo.InvariantCulture); }
 		public static void SetFloat(string key, float value) { all[key] = value.ToString("R", CultureInfo.InvariantCulture); }
