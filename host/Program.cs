@@ -61,7 +61,7 @@ public static class Host {
 		foreach (GameObject go in Engine.allObjects.Where(o => o.activeInHierarchy)) {
 			TextMesh mesh = go.GetComponent<TextMesh>();
 			GUIText text = go.GetComponent<GUIText>();
-			string s = mesh != null ? mesh.text : text != null && text.enabled ? text.text : null;
+			string s = mesh != null && go.GetComponent<MeshRenderer>().enabled ? mesh.text : text != null && text.enabled ? text.text : null;
 			if (!string.IsNullOrEmpty(s)) yield return go.name + ": " + s;
 		}
 	}
@@ -69,7 +69,8 @@ public static class Host {
 	public static string ScreenText() {
 		List<string> lines = new List<string>();
 		lines.Add("menu: " + (MooManager.self != null ? MooManager.self.getCurrentMenuName() : "") + (Persistent.inBackScreen ? " (exit screen)" : ""));
-		lines.Add("cash: " + ScoreHandler.totalCash + "  stars: " + UpgradeManager.totalStars);
+		// The star list fills when the main scene loads the saved data.
+		lines.Add("cash: " + ScoreHandler.totalCash + "  stars: " + (UpgradeManager.starList.Count > 0 ? UpgradeManager.totalStars.ToString() : "-"));
 		lines.Add("level: " + (LevelManager.playing ? LevelManager.currentLevelID.ToString() : LevelManager.loading ? "loading" : "none"));
 		if (Motorcycle_Controller.self != null)
 			lines.Add("truck: at " + Motorcycle_Controller.self.transform.position + " speed " + Motorcycle_Controller.self.body.velocity.magnitude.ToString("0.0"));
@@ -93,11 +94,22 @@ public static class Host {
 			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) continue;
 			int Count(int index, int fallback) { return w.Length > index ? int.Parse(w[index]) : fallback; }
+			KeyCode KeyAt(int index) { return (KeyCode)Enum.Parse(typeof(KeyCode), w[index], true); }
+			Vector3 PointAt(int index) { return new Vector3(float.Parse(w[index]), float.Parse(w[index + 1]), 0); }
 			switch (w[0]) {
 				case "frames": Frames(Count(1, 1)); break;
 				case "click": Click(w[1]); break;
-				case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), Count(2, 1)); break;
-				case "touch": Touches(new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0), TouchPhase.Stationary, Count(3, 1)); Input.touches = new Touch[0]; Frames(1); break;
+				case "key": Key(KeyAt(1), Count(2, 1)); break;
+				case "touch": Touches(PointAt(1), TouchPhase.Stationary, Count(3, 1)); Input.touches = new Touch[0]; Frames(1); break;
+				// A key or a finger stays down across other commands until released.
+				case "hold":
+					if (w[1] == "touch") Input.touches = Input.touches.Append(new Touch { fingerId = Input.touches.Length, position = PointAt(2), phase = TouchPhase.Stationary }).ToArray();
+					else Input.keys.Add(KeyAt(1));
+					break;
+				case "release":
+					if (w[1] == "touch") Input.touches = new Touch[0];
+					else Input.keys.Remove(KeyAt(1));
+					break;
 				case "focus": Engine.ApplicationFocus(w[1] == "on"); break;
 				case "screen": Console.WriteLine("== screen\n" + ScreenText() + "\n=="); break;
 				case "quit": Application.Quit(); break;
