@@ -35,6 +35,13 @@ public static class Scenes {
 
 	static GameObject At(GameObject go, float x, float y, float z = 0) { go.transform.localPosition = new Vector3(x, y, z); return go; }
 
+	/// <summary>A text label; `screen` shows it while it is active and its renderer is on.</summary>
+	static GameObject Label(string name, GameObject parent, string text, params Type[] components) {
+		GameObject go = Make(name, parent, components);
+		(go.GetComponent<TextMesh>() ?? go.AddComponent<TextMesh>()).text = text;
+		return go;
+	}
+
 	static T Add<T>(GameObject go, Action<T> set = null) where T : Component {
 		T c = go.AddComponent<T>();
 		if (set != null) set(c);
@@ -66,6 +73,7 @@ public static class Scenes {
 		Add<GUIText>(new GameObject("GUIText_Loading"));
 		Add<GUITexture>(new GameObject("GUITexture_Loading"));
 		Add<Camera>(new GameObject("CAM_Loading"));
+		Add<GUIText>(Make("GUIText_Kept", null, typeof(StayWithMeForever))).text = "kept from the loading scene";
 	}
 
 	/// <summary>An advert button: hidden until MooAdvertButton.setTexture gives it an advert's image.</summary>
@@ -96,16 +104,25 @@ public static class Scenes {
 		// The GUI sits far above the levels: gui_main (HUD, controls, hints), which the exit screen
 		// switches off, the GUI camera, and the menus.
 		GameObject gui = At(new GameObject("GUI_MAIN"), 0, 1000);
-		At(Make("CAM_GUI", null, typeof(Camera), typeof(MooCam)), 0, 1000, -10).GetComponent<Camera>().orthographic = true;
+		GameObject camGui = At(Make("CAM_GUI", null, typeof(Camera), typeof(MooCam)), 0, 1000, -10);
+		camGui.GetComponent<Camera>().orthographic = true;
+		// The backdrop keeps filling the screen whatever its ratio.
+		At(Make("backdrop", camGui, typeof(FixRatio)), 0, 0, 20).transform.localScale = new Vector3(20, 12, 1);
+		Label("editor_only", gui, "editor only", typeof(EditorOnly));
+		Label("test_stuff", gui, "test stuff", typeof(DeleteTestStuff));
 
-		GameObject mainCamera = Make("MainCamera", null, typeof(Camera), typeof(CameraFollow2D));
+		GameObject mainCamera = Make("MainCamera", null, typeof(Camera), typeof(CameraFollow2D), typeof(Foggy));
 		mainCamera.tag = "MainCamera";
 		mainCamera.transform.position = new Vector3(0, 4, -15);
+		Make("sky", null, typeof(CopyCat)).GetComponent<CopyCat>().target = mainCamera.transform;
 
 		GameObject manager = At(Make("MooManager", null, typeof(MooManager)), 0, 1000);
 		// Banner places per menu (scene data): bottom on the intro, top on the result / level select.
 		GameObject intro = Menu(manager, "moo_intro", typeof(Moo_Intro), "play", "moregames");
 		intro.GetComponent<MooMenu>().botomBanner = true;
+		intro.transform.Find("play").gameObject.AddComponent<Flasher>();
+		At(Make("logo", intro, typeof(Twister)), 0, 2);
+		Label("first_play", intro, "first play", typeof(ShowOnce));
 		Advert("adholder", intro, 3, -3);
 		Moo_LevelFailed failed = Menu(manager, "moo_levelfailed", typeof(Moo_LevelFailed)).GetComponent<Moo_LevelFailed>();
 		failed.topBanner = true;
@@ -129,7 +146,10 @@ public static class Scenes {
 		box.btn_ok = Button("ok", box.gameObject, 0, -3, "ok").GetComponent<MooButton>();
 		Wire(box);
 		Moo_VSelect vselect = Menu(manager, "moo_vselect", typeof(Moo_VSelect), "next", "prev", "play", "back", "buy", "shop").GetComponent<Moo_VSelect>();
-		vselect.loadSpots = new[] { Make("loadSpot0", vselect.gameObject), Make("loadSpot1", vselect.gameObject) };
+		// The previews stand on a turntable that the mouse turns.
+		GameObject turntable = Make("turntable", vselect.gameObject, typeof(MouseLook));
+		turntable.GetComponent<MouseLook>().axes = MouseLook.RotationAxes.MouseX;
+		vselect.loadSpots = new[] { Make("loadSpot0", turntable), Make("loadSpot1", turntable) };
 		vselect.displayPlanes = new GameObject[5];
 		vselect.cameraPositions = new[] { Make("cameraPosition0", vselect.gameObject), Make("cameraPosition1", vselect.gameObject) };
 		vselect.btn_play = vselect.transform.Find("play").gameObject;
@@ -148,6 +168,8 @@ public static class Scenes {
 		GameObject guard = Make("clickguard", purchase.gameObject);
 		string[] skus = { IABHandler.purchase_string_01, IABHandler.purchase_string_02, IABHandler.purchase_string_03 };
 		for (int i = 0; i < skus.Length; i++) Button(skus[i], guard, -3 + 3 * i, 1, skus[i]);
+		// The HUD's cash and star counters show over the menus where cash is spent.
+		foreach (MooMenu m in new MooMenu[] { failed, info, purchase, manager.transform.Find("moo_shop").GetComponent<MooMenu>() }) m.showCoins = true;
 		Wire(Menu(manager, "moo_levelpassedsimple", typeof(Moo_LevelPassedSimple), "nextlevel", "shop").GetComponent<Moo_LevelPassedSimple>());
 		Menu(manager, "moo_levelpassed_last", typeof(Moo_LevelPassed_Last));
 		Moo_BackScreen back = Menu(manager, "moo_backscreen", typeof(Moo_BackScreen), "yes", "no").GetComponent<Moo_BackScreen>();
@@ -160,6 +182,13 @@ public static class Scenes {
 		persistent.toast2 = Make("toast2", persistentObject, typeof(GUIText)).GetComponent<GUIText>();
 
 		MooHud hud = Make("MooHud", gui, typeof(MooHud)).GetComponent<MooHud>();
+		// The cash and star counters, and the spinning coin kept near the left edge of the screen.
+		hud.icon_text = At(Make("icon_text", hud.gameObject, typeof(MooSubText), typeof(GUIScoreUpdate)), -6, 4).GetComponent<MooSubText>();
+		hud.icon_text.GetComponent<GUIScoreUpdate>().mytext = hud.icon_text;
+		hud.icon_text_star = At(Make("icon_text_star", hud.gameObject, typeof(MooSubText), typeof(GUIScoreUpdate)), -4, 4);
+		hud.icon_text_star.GetComponent<GUIScoreUpdate>().mytext = hud.icon_text_star.GetComponent<MooSubText>();
+		hud.icon_text_star.GetComponent<GUIScoreUpdate>().starCounter = true;
+		At(Make("coin_icon", hud.gameObject, typeof(GUICoinSpin), typeof(MooCamPosHorz)), 0, 4).GetComponent<MooCamPosHorz>().horzVal = 0.05f;
 		Wire(hud);
 		string[] globals = { "global_exit", "global_endlevel", "global_restart", "global_moregames" };
 		for (int i = 0; i < globals.Length; i++) Button(globals[i], hud.inGameMenu, -6 + 1.3f * i, 2, globals[i]);
@@ -179,6 +208,8 @@ public static class Scenes {
 		Wire(controls.throttleStick, "myClick");
 		Wire(controls);
 		Instructor instructor = Make("Instructor", gui, typeof(Instructor)).GetComponent<Instructor>();
+		foreach (FieldInfo f in typeof(Instructor).GetFields())
+			if (f.Name.StartsWith("arrow_")) f.SetValue(instructor, Make(f.Name, instructor.gameObject, typeof(GUITexture)));
 		Wire(instructor);
 		// Ends the shown hint; it shows with the hint's panel.
 		Button("global_finish", instructor.backPanel.gameObject, 1.5f, 3.5f, "global_finish");
@@ -205,17 +236,25 @@ public static class Scenes {
 		return go;
 	}
 
-	/// <summary>Levels 0..5: a road along world X with one object of each kind and a finish.</summary>
+	/// <summary>
+	/// Levels 0..5: a road along world X with one object of each kind and a finish, and lava behind
+	/// the start. Level 2 has its water wheels between the start and the lava, and a kicker that throws
+	/// high enough for a tilt to turn the truck over.
+	/// </summary>
 	static void BuildLevel(int level) {
+		bool hazards = level == 2;
 		GameObject root = Make("lev_" + level, null, typeof(LevelDetails));
 		Vector3 one = Vector3.one;
+		At(Label("start_point", root, "start", typeof(StartPoint)), 0, 1.5f);
+		At(Label("tutorial_board", root, "tutorial", typeof(NumPlaysConditional)), 4, 4);
+		At(Make("level_sign", root, typeof(Billboarder)), 6, 4);
 		Box("ground", root, 180, -0.5f, new Vector3(400, 1, 20), false, "Untagged");
 		Box("lava", root, -15, 0.5f, new Vector3(6, 3, 20), true, "IgnorePlane", typeof(LavaTrigger)).layer = 4;
 		Box("coin", root, 10, 1, one, true, "IgnorePlane", typeof(CCollectable));
 		Box("star", root, 14, 1, one, true, "IgnorePlane", typeof(CCollectable)).GetComponent<CCollectable>().isStar = true;
 		Box("boost", root, 20, 1, one, true, "Missile", typeof(CMissile));
 		Box("magnet", root, 26, 1, one, true, "IgnorePlane", typeof(CMagnet));
-		Box("waterwheels", root, 32, 1, one, true, "IgnorePlane", typeof(CSled));
+		Box("waterwheels", root, hazards ? -8 : 32, 1, one, true, "IgnorePlane", typeof(CSled));
 		Box("normalwheels", root, 36, 1, one, true, "IgnorePlane", typeof(CSled)).GetComponent<CSled>().isWheels = true;
 		Box("smashable", root, 42, 1, one, true, "IgnorePlane", typeof(CSmashable));
 		GameObject prop = Box("prop", root, 48, 4, new Vector3(1, 6, 1), true, "IgnorePlane", typeof(Rigidbody), typeof(CMovable));
@@ -226,12 +265,12 @@ public static class Scenes {
 		Wire(fan);
 		Box("ramp", root, 75, 0.5f, new Vector3(10, 1, 20), false, "IgnorePlane").transform.localEulerAngles = new Vector3(0, 0, 15);
 		CFlipper kicker = Box("kicker", root, 95, 0.5f, new Vector3(2, 1, 2), false, "IgnorePlane", typeof(CFlipper)).GetComponent<CFlipper>();
-		kicker.launchAngle = 35;
-		kicker.forcedExitSpeed = 12;
+		kicker.launchAngle = hazards ? 75 : 35;
+		kicker.forcedExitSpeed = hazards ? 13 : 12;
 		CPortal portal = Box("portal_in", root, 115, 1.5f, new Vector3(1, 3, 2), true, "IgnorePlane", typeof(CPortal)).GetComponent<CPortal>();
 		portal.isStart = true;
 		portal.target = Box("portal_out", root, 135, 1.5f, new Vector3(1, 3, 2), true, "IgnorePlane", typeof(CPortal)).GetComponent<CPortal>();
-		Box("nofly", root, 150, 25, new Vector3(20, 6, 20), true, "OOBTrigger");
+		Label("nofly_mesh", Box("nofly", root, 150, 25, new Vector3(20, 6, 20), true, "OOBTrigger"), "no-fly zone", typeof(HideMesh));
 		GameObject bezier = Make("bezier_road", root);
 		for (int i = 0; i < 4; i++) At(Make("p" + i, bezier), 160 + 5 * i, i % 2 * 3);
 		Box("finish", root, 175, 2, new Vector3(1, 4, 20), true, "Finish", typeof(FinishTrigger));

@@ -163,7 +163,7 @@ public class DrivingTests {
 	}
 
 	[Fact]
-	public void J9_FinishLavaAndBodyHitEndTheLevelNoFlyZoneDoesNot() {
+	public void J9_FinishLavaFlipAndBodyHitEndTheLevelNoFlyZoneDoesNot() {
 		Play(1);
 		Put(150, 25);
 		Host.Frames(5);
@@ -177,14 +177,28 @@ public class DrivingTests {
 		Assert.Equal("Level Passed!", LevelManager.crashReason);
 		Assert.Equal("moo_levelfailed", MooManager.self.getCurrentMenuName());
 
-		foreach (bool waterWheels in new[] { false, true }) {
-			LevelManager.LoadLevel(1);
-			Host.Frames(130);
-			if (waterWheels) { Put(32); Host.Frames(2); }
-			Put(-15);
-			Host.Frames(140);
-			Assert.Equal(waterWheels ? "Keep the bodywork out of lava!" : "Avoid lava!", LevelManager.crashReason);
-		}
+		LevelManager.LoadLevel(1);
+		Host.Frames(130);
+		Put(-15);
+		Host.Frames(140);
+		Assert.Equal("Avoid lava!", LevelManager.crashReason);
+
+		// Level 2, driven: the throttle held through the kicker's high jump turns the truck onto its
+		// roof; reversing from the start takes the water wheels and then meets the lava.
+		LevelManager.LoadLevel(2);
+		Host.Frames(130);
+		Input.keys.Add(KeyCode.UpArrow);
+		Until(() => !LevelManager.playing);
+		Assert.Equal("You flipped the truck!", LevelManager.crashReason);
+		Input.keys.Clear();
+		Host.Frames(150);
+		LevelManager.LoadLevel(2);
+		Host.Frames(130);
+		Input.keys.Add(KeyCode.DownArrow);
+		Until(() => !LevelManager.playing);
+		Input.keys.Clear();
+		Host.Frames(140);
+		Assert.Equal("Keep the bodywork out of lava!", LevelManager.crashReason);
 
 		LevelManager.LoadLevel(1);
 		Host.Frames(130);
@@ -210,6 +224,9 @@ public class DrivingTests {
 		Input.keys.Add(KeyCode.UpArrow);
 		Until(() => Instructor.self.instructorText.text == "Buy upgrades with coins!");
 		Assert.True(Instructor.self.arrow_yoke.activeSelf && Instructor.isFlashing);
+		// The arrow flashes while time eases to a stop.
+		bool[] shown = Enumerable.Range(0, 20).Select(i => { Host.Frames(1); return Instructor.self.arrow_yoke.GetComponent<GUITexture>().enabled; }).Distinct().ToArray();
+		Assert.Equal(2, shown.Length);
 		Assert.False(LevelManager.hasFinishedTutorial);
 		Until(() => LevelManager.hasFinishedTutorial, 200);
 		Input.keys.Clear();
@@ -218,7 +235,23 @@ public class DrivingTests {
 	}
 
 	[Fact]
-	public void J22_CameraFollowsTruckAndPoolsHandOutPopUpsAndPuffs() {
+	public void J22_CameraViewHelpersCountersAndPoolsFollowTheGame() {
+		// At the intro: the pulsing play button, the swinging logo, the backdrop fitted to the screen.
+		GameRun.ToIntro();
+		Transform play = GameObject.Find("play").transform, logo = GameObject.Find("logo").transform;
+		float width = play.localScale.x, swing = logo.localEulerAngles.z;
+		Host.Frames(30);
+		Assert.NotEqual(width, play.localScale.x);
+		Assert.NotEqual(swing, logo.localEulerAngles.z);
+		Assert.Equal(20f * Screen.width / Screen.height, GameObject.Find("backdrop").transform.localScale.y, 3);
+		// The mouse turns the vehicle select's turntable.
+		Moo_VSelect.show();
+		Transform turntable = GameObject.Find("turntable").transform;
+		float turn = turntable.localEulerAngles.y;
+		Input.mousePosition = new Vector3(Input.mousePosition.x + 50, 200, 0);
+		Host.Frames(1);
+		Assert.Equal((turn + 75) % 360, turntable.localEulerAngles.y, 1);
+
 		Play(0);
 		Camera cam = Camera.main;
 		Assert.False(CameraFollow2D.self.menumode);
@@ -229,6 +262,16 @@ public class DrivingTests {
 		Input.keys.Clear();
 		Assert.True(cam.transform.position.y >= 12 && Math.Abs(cam.transform.position.x - M.transform.position.x) < 15);
 		Assert.True(cam.transform.localEulerAngles.x > 0);
+		// The HUD counter shows the cash; the coin spins at its place near the screen's left edge.
+		Assert.Equal(TT.price(ScoreHandler.totalCash), GameRun.Get<MooSubText>("icon_text").text);
+		Transform coin = GameObject.Find("coin_icon").transform;
+		Assert.Equal(270, coin.localEulerAngles.x, 1);
+		Assert.Equal(MooCam.cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.05f, 0, 0)).x, coin.position.x, 3);
+		// The sky turns with the camera, the level sign faces it, and the fog is on only while it renders.
+		Assert.True(Vector3.Angle(cam.transform.forward, GameObject.Find("sky").transform.forward) < 1);
+		Transform sign = GameObject.Find("level_sign").transform;
+		Assert.True(Vector3.Angle(sign.forward, cam.transform.position - sign.position) < 1);
+		Assert.True(cam.GetComponent<Foggy>() != null && !RenderSettings.fog);
 		CameraFollow2D.allowOrbit = true;
 		Input.mouseButtons[0] = true;
 		foreach (float x in new[] { 400f, 460f }) { Input.mousePosition = new Vector3(x, 400, 0); Host.Frames(1); }
@@ -236,15 +279,6 @@ public class DrivingTests {
 		Assert.Equal(-30, CameraFollow2D.orbitOffset);
 		Put(M.transform.position.x, 4);
 		Until(() => GameObject.Find("puff_source") != null);
-		// A copy of the truck's turn, a billboard at the origin facing the camera, a swinging sign.
-		GameObject copy = new GameObject("copy"), board = new GameObject("board"), twist = new GameObject("twist");
-		copy.AddComponent<CopyCat>().target = M.transform;
-		board.AddComponent<Billboarder>();
-		twist.AddComponent<Twister>();
-		Host.Frames(2);
-		Assert.Equal(M.transform.eulerAngles, copy.transform.eulerAngles);
-		Assert.True(Vector3.Angle(board.transform.forward, cam.transform.position) < 1);
-		Assert.NotEqual(0, twist.transform.localEulerAngles.z);
 
 		LevelManager.ClearLevel();
 		Host.Frames(1);

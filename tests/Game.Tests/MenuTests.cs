@@ -216,7 +216,7 @@ public class MenuTests {
 		Moo_VSelect.show();
 		Host.Frames(2);
 		Moo_VSelect v = (Moo_VSelect)M.currentMenu;
-		Assert.Equal(v.transform, GameObject.Find("planepreview_0(Clone)").transform.parent);
+		Assert.Equal(v.loadSpots[0].transform.parent, GameObject.Find("planepreview_0(Clone)").transform.parent);
 		Assert.Equal("car 1", v.txt_name.text);
 		Assert.Contains("Unlocked!", v.txt_capacity.text);
 		Host.Click("next");

@@ -84,42 +84,40 @@ public class SystemTests {
 
 	[Fact]
 	public void J23_SceneHelpersKeepRemoveOrHideTheirObjects() {
-		GameRun.Start();
-		Host.Frames(10);
-		var keeper = new GameObject("keeper", typeof(StayWithMeForever));
-		var loadingOnly = new GameObject("loadingOnly");
-		Host.Frames(110);
-		Assert.True(keeper != null && loadingOnly == null);
+		// The loading scene's kept label outlives it; at the intro no level is picked and nothing played.
+		GameRun.ToIntro();
+		string screen = Host.ScreenText();
+		Assert.True(GameObject.Find("GUIText_Kept") != null && GameObject.Find("LoadingScript") == null);
+		Assert.DoesNotContain("text editor_only", screen);
+		Assert.DoesNotContain("text test_stuff", screen);
+		Assert.Contains("text first_play", screen);
 
-		// At the intro: no level picked yet and no plays.
-		var editorOnly = new GameObject("editorOnly", typeof(EditorOnly));
-		var testStuff = new GameObject("testStuff", typeof(DeleteTestStuff));
-		var fewPlays = new GameObject("fewPlays", typeof(NumPlaysConditional));
-		var showOnce = new GameObject("showOnce", typeof(ShowOnce));
-		var start = new GameObject("start", typeof(MeshRenderer), typeof(StartPoint));
-		var hide = new GameObject("hide", typeof(MeshRenderer), typeof(HideMesh));
-		Host.Frames(5);
-		Assert.True(editorOnly == null && testStuff == null);
-		Assert.True(fewPlays != null && showOnce.activeSelf);
-		Assert.False(start.GetComponent<MeshRenderer>().enabled);
-		Assert.True(hide != null && hide.GetComponent<HideMesh>() == null);
-		Assert.False(hide.GetComponent<MeshRenderer>().enabled);
-
-		// After three plays with the tutorial done: test stuff stays, show-once hides, the few-plays object goes.
+		// In a level: markers hidden, HideMesh done once; the tutorial board stays for the first plays.
 		LevelManager.hasFinishedTutorial = true;
 		Host.Click("play");
 		Host.Frames(30);
 		Host.Click("level_1");
+		Host.Frames(120);
+		screen = Host.ScreenText();
+		Assert.DoesNotContain("text start_point", screen);
+		Assert.DoesNotContain("text nofly_mesh", screen);
+		Assert.Null(GameRun.Get<TextMesh>("nofly_mesh").GetComponent<HideMesh>());
 		for (int i = 0; i < 3; i++) {
+			Assert.Contains("text tutorial_board", Host.ScreenText());
+			// Only another level's scene is loaded anew.
+			LevelManager.LoadLevel((i + 1) % 2);
 			Host.Frames(120);
-			if (i < 2) Host.Click("btn_restart");
 		}
-		Assert.Equal(3, LevelManager.numPlays);
-		testStuff = new GameObject("testStuff", typeof(DeleteTestStuff));
-		showOnce = new GameObject("showOnce", typeof(ShowOnce));
-		fewPlays = new GameObject("fewPlays", typeof(NumPlaysConditional));
-		Host.Frames(5);
-		Assert.True(testStuff != null && !showOnce.activeSelf && fewPlays == null);
+		// Loaded after three plays with the tutorial done, the level has no board.
+		Assert.Equal(4, LevelManager.numPlays);
+		Assert.DoesNotContain("text tutorial_board", Host.ScreenText());
+		Moo_Intro.show();
+		Host.Frames(30);
+		Assert.Equal("moo_intro", MooManager.self.getCurrentMenuName());
+		Assert.DoesNotContain("text first_play", Host.ScreenText());
+
+		GameRun.ToIntro(RuntimePlatform.WindowsEditor);
+		Assert.Contains("text editor_only", Host.ScreenText());
 	}
 
 	[Fact]
