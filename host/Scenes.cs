@@ -156,7 +156,8 @@ public static class Scenes {
 		vselect.btn_buy = vselect.transform.Find("buy").gameObject;
 		Wire(vselect, "btn_debug_play");
 		Menu(manager, "moo_levelselectsimple", typeof(Moo_LevelSelectSimple), "freeplay", "back");
-		Wire(Menu(manager, "moo_shop", typeof(Moo_Shop), "back").GetComponent<Moo_Shop>());
+		Moo_Shop shop = Menu(manager, "moo_shop", typeof(Moo_Shop), "back").GetComponent<Moo_Shop>();
+		Wire(shop);
 		Moo_InfoMenu info = Menu(manager, "moo_infomenu", typeof(Moo_InfoMenu), "buy", "back").GetComponent<Moo_InfoMenu>();
 		info.btn_buy = info.transform.Find("buy").GetComponent<MooButton>();
 		info.btn_back = info.transform.Find("back").GetComponent<MooButton>();
@@ -169,7 +170,7 @@ public static class Scenes {
 		string[] skus = { IABHandler.purchase_string_01, IABHandler.purchase_string_02, IABHandler.purchase_string_03 };
 		for (int i = 0; i < skus.Length; i++) Button(skus[i], guard, -3 + 3 * i, 1, skus[i]);
 		// The HUD's cash and star counters show over the menus where cash is spent.
-		foreach (MooMenu m in new MooMenu[] { failed, info, purchase, manager.transform.Find("moo_shop").GetComponent<MooMenu>() }) m.showCoins = true;
+		foreach (MooMenu m in new MooMenu[] { failed, info, purchase, shop }) m.showCoins = true;
 		Wire(Menu(manager, "moo_levelpassedsimple", typeof(Moo_LevelPassedSimple), "nextlevel", "shop").GetComponent<Moo_LevelPassedSimple>());
 		Menu(manager, "moo_levelpassed_last", typeof(Moo_LevelPassed_Last));
 		Moo_BackScreen back = Menu(manager, "moo_backscreen", typeof(Moo_BackScreen), "yes", "no").GetComponent<Moo_BackScreen>();
@@ -186,8 +187,9 @@ public static class Scenes {
 		hud.icon_text = At(Make("icon_text", hud.gameObject, typeof(MooSubText), typeof(GUIScoreUpdate)), -6, 4).GetComponent<MooSubText>();
 		hud.icon_text.GetComponent<GUIScoreUpdate>().mytext = hud.icon_text;
 		hud.icon_text_star = At(Make("icon_text_star", hud.gameObject, typeof(MooSubText), typeof(GUIScoreUpdate)), -4, 4);
-		hud.icon_text_star.GetComponent<GUIScoreUpdate>().mytext = hud.icon_text_star.GetComponent<MooSubText>();
-		hud.icon_text_star.GetComponent<GUIScoreUpdate>().starCounter = true;
+		GUIScoreUpdate starCounter = hud.icon_text_star.GetComponent<GUIScoreUpdate>();
+		starCounter.mytext = hud.icon_text_star.GetComponent<MooSubText>();
+		starCounter.starCounter = true;
 		At(Make("coin_icon", hud.gameObject, typeof(GUICoinSpin), typeof(MooCamPosHorz)), 0, 4).GetComponent<MooCamPosHorz>().horzVal = 0.05f;
 		Wire(hud);
 		string[] globals = { "global_exit", "global_endlevel", "global_restart", "global_moregames" };
