@@ -64,6 +64,8 @@ public class BackScreenConnect : MonoBehaviour
         {
             if (!initialised)
             {
+                if (jsonWWW != null)
+                    jsonWWW.Dispose();
                 jsonWWW = new WWW("http://ias.jalbebex.net/ad/" + StaticBits.backScreenID + ".json");
                 initialised = true;
                 waitingForJSON = true;
@@ -142,14 +144,14 @@ public class BackScreenConnect : MonoBehaviour
                 return true;
             }
         }
-        if (initialised && waitingForJSON)
+        if (initialised && waitingForJSON && jsonWWW.isDone && jsonWWW.bytesDownloaded == 0)
             reset();
         return false;
     }
 
     public static Texture getRandomTexture(bool tallAdvert = false)
     {
-        string slotName = getRandomSlot(tallAdvert ? "1" : "2");
+        string slotName = getRandomSlot(tallAdvert ? "slot1" : "slot2");
         if (slotName != null && slotName != String.Empty)
         {
             IASAdvert advert = advertFromID(slotName);

@@ -64,15 +64,26 @@ public class IASAdvert : MonoBehaviour
         if (!hasConverted)
         {
             hasConverted = true;
-            if (myLoader.texture != null)
+            // Each read of the loader's texture makes a new one, so it is read once and destroyed.
+            Texture2D loaderTexture = myLoader.texture;
+            if (loaderTexture != null)
             {
-                tempTex = new Texture2D(myLoader.texture.width, myLoader.texture.height, TextureFormat.ARGB32, false);
+                tempTex = new Texture2D(loaderTexture.width, loaderTexture.height, TextureFormat.ARGB32, false);
                 myLoader.LoadImageIntoTexture(tempTex);
                 tempTex.Apply();
+                Destroy(loaderTexture);
             }
             else
                 Debug.Log("IASAdvert - Loader texture is null : " + slotName);
         }
+    }
+
+    void OnDestroy()
+    {
+        if (tempTex != null)
+            Destroy(tempTex);
+        if (myLoader != null)
+            myLoader.Dispose();
     }
 
     public Texture getTexture()

@@ -66,6 +66,8 @@ public class IASConnect : MonoBehaviour
         {
             if (!initialised)
             {
+                if (jsonWWW != null)
+                    jsonWWW.Dispose();
                 jsonWWW = new WWW("http://ias.jalbebex.net/ad/" + StaticBits.IASID + ".json");
                 initialised = true;
                 waitingForJSON = true;
@@ -144,7 +146,7 @@ public class IASConnect : MonoBehaviour
                 return true;
             }
         }
-        if (initialised && waitingForJSON)
+        if (initialised && waitingForJSON && jsonWWW.isDone && jsonWWW.bytesDownloaded == 0)
             reset();
         return false;
     }

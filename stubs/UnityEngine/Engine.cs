@@ -155,6 +155,7 @@ namespace UnityEngine {
 			GameObject go = o as GameObject;
 			if (go != null) {
 				foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
+				foreach (Component c in go.components) if (c is MonoBehaviour && c.awoken) Send(c, "OnDestroy", null);
 				foreach (Component c in go.components) c.destroyed = true;
 				go.destroyed = true;
 				go.transform.SetParentRaw(null);

@@ -25,9 +25,9 @@ static class AdServer {
 }
 
 public class AdvertTests {
-	/// <summary>Runs frames, letting the downloads' real time pass, until done holds (at most 5 s).</summary>
-	static void FramesUntil(Func<bool> done) {
-		for (int i = 0; i < 500 && !done(); i++) { Host.Frames(1); Thread.Sleep(10); }
+	/// <summary>Runs frames, letting the downloads' real time pass, until done holds (at most max frames, 5 s).</summary>
+	static void FramesUntil(Func<bool> done, int max = 500) {
+		for (int i = 0; i < max && !done(); i++) { Host.Frames(1); Thread.Sleep(10); }
 		Assert.True(done());
 	}
 
@@ -56,6 +56,19 @@ public class AdvertTests {
 		Assert.DoesNotContain(StaticBits.bundleID, shown.getLinkURL());
 		Assert.Equal(new[] { 4, 2 }, new[] { shown.tempTex.width, shown.tempTex.height });
 		Assert.True(holder.renderer.enabled);
+	}
+
+	[Fact]
+	public void ListsArriveWhileSlotsArePolledAndATallBackScreenAdvertIsNeverSlotOne() {
+		GameRun.Start();
+		FramesUntil(() => IASConnect.downloadedAdverts != null && BackScreenConnect.downloadedAdverts != null);
+		FramesUntil(() => IASConnect.getRandomSlot("2") != "" & BackScreenConnect.getRandomSlot() != "", 100);
+		FramesUntil(() => BackScreenConnect.downloadedAdverts.Count == 5);
+		string slotOne = BackScreenConnect.advertFromID("slot1").getLinkURL();
+		for (int i = 0; i < 20; i++) {
+			Assert.NotNull(BackScreenConnect.getRandomTexture(true));
+			Assert.NotEqual(slotOne, MooAdvertButton.lastURL);
+		}
 	}
 
 	[Fact]
