@@ -58,7 +58,7 @@ public class LevelDetails : MonoBehaviour {
         foreach (CObject obj in objectList) {
             if (obj != null && obj.mustDestroyOnClear) {
                 obj.gameObject.SetActive(false);
-                DestroyImmediate(obj);
+                DestroyImmediate(obj.gameObject);
             }
         }
         objectList.Clear();

@@ -112,7 +112,12 @@ public class MooSubText : MonoBehaviour
             }
             if (this.backPanel && this.subMesh)
             {
-                this.backPanel.renderer.bounds.Encapsulate(this.subMesh.renderer.bounds);
+                // Bounds is a copy, so the panel is scaled and moved to cover the text's bounds.
+                Bounds panelBounds = this.backPanel.renderer.bounds;
+                Vector3 oldSize = panelBounds.size;
+                panelBounds.Encapsulate(this.subMesh.renderer.bounds);
+                this.backPanel.transform.localScale = Vector3.Scale(this.backPanel.transform.localScale, new Vector3(panelBounds.size.x / oldSize.x, panelBounds.size.y / oldSize.y, 1f));
+                this.backPanel.transform.position = new Vector3(panelBounds.center.x, panelBounds.center.y, this.backPanel.transform.position.z);
             }
         }
     }

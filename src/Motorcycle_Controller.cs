@@ -784,7 +784,7 @@ public class Motorcycle_Controller : MonoBehaviour
         
         //roll correction
         float fTravs = suspensionFL.getTravel() + suspensionRL.getTravel();
-        float bTravs = suspensionRL.getTravel() + suspensionRR.getTravel();
+        float bTravs = suspensionFR.getTravel() + suspensionRR.getTravel();
         float travSum = Mathf.Abs(fTravs - bTravs);
 
 
@@ -912,7 +912,7 @@ public class Motorcycle_Controller : MonoBehaviour
             // While sticky, gravity points along the truck's own down axis, pressing it onto walls
             // and ceilings. This changes global Physics.gravity, so every rigidbody in the scene
             // is affected.
-            Vector3 ggrav = transform.rigidbody.transform.up * -1f * m_stickyFactor * 9.8f;
+            Vector3 ggrav = transform.rigidbody.transform.up * -1f * assF * 9.8f;
             Physics.gravity = ggrav;
         }
 		else

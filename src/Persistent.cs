@@ -88,9 +88,9 @@ public class Persistent : MonoBehaviour {
 
     void OnApplicationFocus(bool focusStatus) {
         if (!focusStatus) {
-            paused = false;
-        } else {
             paused = true;
+        } else {
+            paused = false;
         }
     }
 

@@ -103,7 +103,7 @@ public class PoolManager : MonoBehaviour
                     {
                         if (PoolManager.pooledObjects[0][0] != null)
                         {
-                            killGameObject(PoolManager.pooledObjects[0][0]);
+                            GameObject.DestroyImmediate(PoolManager.pooledObjects[0][0]);
                         }
 
                         PoolManager.pooledObjects[0].RemoveAt(0);

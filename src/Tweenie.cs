@@ -173,7 +173,7 @@ public class Tweenie : MonoBehaviour {
 	{
 		spriteMode = true;
 		tweenable = _tweenable;
-		tween(_startPos,_endPos,setPos,_rough,_speed,"",_enabled);
+		tween(_startPos,_endPos,setPos,_rough,_speed,_tag,_enabled);
 		return this;
 	}
 	

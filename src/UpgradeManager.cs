@@ -281,7 +281,8 @@ public class UpgradeManager : MonoBehaviour
 
 	
 	public static int upgradeCostForID(int carId, int inTier){
-		return upgradeCostForCar(currentCar, inTier);
+		init();
+		return upgradeCostForCar(carList[carId], inTier);
 	}
 
 	//returns car-specific + tier-relationship-specific ammount

@@ -135,6 +135,7 @@ public class DrivingTests {
 		Assert.True(M.emitter_boost.gameObject.activeSelf);
 		Until(() => M.transform.position.x > 25);
 		Assert.True(Motorcycle_Controller.isSticky && Physics.gravity != new Vector3(0, -9.8f, 0));
+		Assert.Equal(9.8f * M.m_sticktFactorOnGround, Physics.gravity.magnitude, 2);
 		Until(() => M.transform.position.x > 31);
 		Assert.True(Motorcycle_Controller.lavaTime > 0);
 		Until(() => M.transform.position.x > 35);
@@ -328,6 +329,13 @@ public class DrivingTests {
 		Assert.True(Motorcycle_Controller.playableState);
 		Motorcycle_Controller.setCrashed();
 		Assert.False(Motorcycle_Controller.playableState);
+
+		// Clearing the level destroys its one-run object at once; a crash with no truck left is harmless.
+		GameObject onerun = GameRun.Get<CDestroy>("onerun").gameObject;
+		LevelManager.ClearLevel();
+		Assert.True(onerun == null);
+		Host.Frames(1);
+		Motorcycle_Controller.setCrashed();
 	}
 
 	[Fact]
@@ -442,5 +450,10 @@ public class DrivingTests {
 		Assert.Same(b, PoolManager.make("puff_source"));
 		Assert.True(b.activeSelf && b.name == "puff_source");
 		Assert.Equal("planepreview_0(Clone)", PoolManager.make("planepreview_0").name);
+		// Cleanup empties both pools and destroys what they held.
+		GameObject blipTemplate = PoolManager.pooledObjects[0][0];
+		PoolManager.cleanup();
+		Assert.Empty(PoolManager.pooledObjects);
+		Assert.True(blipTemplate == null);
 	}
 }

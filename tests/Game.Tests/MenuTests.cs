@@ -164,6 +164,12 @@ public class MenuTests {
 	[Fact]
 	public void J12_InGamePanelPausesAndItsButtonsAct() {
 		Level0();
+		// Hiding the HUD clears the top text, so setting the same text again shows it.
+		MooHud.setText("Go!");
+		MooHud.hideEverything();
+		MooHud.setText("Go!");
+		Assert.Equal("Go!", MooHud.self.topText.text);
+		MooHud.showGameStuff();
 		GameObject panel = MooHud.self.inGameMenu;
 		Host.Click("btn_exit");
 		Host.Frames(30);

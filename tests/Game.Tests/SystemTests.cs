@@ -35,11 +35,11 @@ public class SystemTests {
 		Host.Frames(60);
 		Assert.Equal(1f, Time.timeScale);
 
-		// Focus lost and back reaches Persistent and leaves time alone.
+		// Focus lost pauses Persistent and focus back unpauses it; time is left alone.
 		Engine.ApplicationFocus(false);
-		bool lost = Persistent.paused;
+		Assert.True(Persistent.paused);
 		Engine.ApplicationFocus(true);
-		Assert.NotEqual(lost, Persistent.paused);
+		Assert.False(Persistent.paused);
 		Assert.Equal(1f, Time.timeScale);
 	}
 
