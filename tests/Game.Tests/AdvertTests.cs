@@ -25,7 +25,7 @@ static class AdServer {
 }
 
 public class AdvertTests {
-	/// <summary>Runs frames, letting the downloads' real time pass, until done holds (at most max frames, 5 s).</summary>
+	/// <summary>Runs frames, letting the downloads' real time pass, until done holds (at most max frames of 10 ms, 5 s by default).</summary>
 	static void FramesUntil(Func<bool> done, int max = 500) {
 		for (int i = 0; i < max && !done(); i++) { Host.Frames(1); Thread.Sleep(10); }
 		Assert.True(done());
