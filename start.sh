@@ -9,6 +9,5 @@ python3 stubs/ias/server.py 0 >"$port_file" </dev/null &
 ias_pid=$!
 trap 'kill "$ias_pid" 2>/dev/null; rm -f "$port_file"' EXIT
 while [ ! -s "$port_file" ]; do kill -0 "$ias_pid"; sleep 0.1; done
-export http_proxy="http://127.0.0.1:$(head -n 1 "$port_file")"
 dotnet build host/Host.csproj -v quiet -nologo >&2
-dotnet host/bin/Debug/net10.0/Host.dll "$@"
+http_proxy="http://127.0.0.1:$(head -n 1 "$port_file")" dotnet host/bin/Debug/net10.0/Host.dll "$@"
