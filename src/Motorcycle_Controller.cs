@@ -181,7 +181,7 @@ public class Motorcycle_Controller : MonoBehaviour
     private float frontAirTime;
     private float rearAirTime;
     private float lastTimeOnGround;
-    private float lastTimeOffGround;
+    private float lastAvgAirTime;
     private bool lastOnGround;
     private bool waitingForBoth;
     private bool waitingForFront;
@@ -607,10 +607,10 @@ public class Motorcycle_Controller : MonoBehaviour
 		handbrakeDown = (ControlHandler.throttleDown || ControlHandler.brakeDown) && !disableSteering;
 
 
-        float backBrakeTorque = 0f;
-        float frontBrakeTorque = 0f;
-        float slideFactorF = 0f;
-        float slideFactorR = 0f;
+        float brakeTorqueFL = 0f;
+        float brakeTorqueFR = 0f;
+        float brakeTorqueRL = 0f;
+        float brakeTorqueRR = 0f;
 
         // Sideways grip targets restart at 0.95 every step. The corrections below only subtract
         // from this base.
@@ -730,8 +730,7 @@ public class Motorcycle_Controller : MonoBehaviour
             }
         }
 
-        // Steering eases in over about six steps and returns faster when released. A divisor of
-        // 1.3 overshoots slightly past zero.
+        // Steering eases in over about six steps and returns faster when released.
         followSteer += (targSteer - followSteer) / ((targSteer != 0) ? 6f : 1.3f);
 
 		float accelBase = 7f;
@@ -780,35 +779,32 @@ public class Motorcycle_Controller : MonoBehaviour
 
         bool lastGroundFlag = isGrounded;
         onGround = lastGroundFlag;
-        bool lastAllGroundedFlag = isAllGrounded;
         
         //roll correction
-        float fTravs = suspensionFL.getTravel() + suspensionRL.getTravel();
-        float bTravs = suspensionFR.getTravel() + suspensionRR.getTravel();
-        float travSum = Mathf.Abs(fTravs - bTravs);
+        float leftTravel = suspensionFL.getTravel() + suspensionRL.getTravel();
+        float rightTravel = suspensionFR.getTravel() + suspensionRR.getTravel();
+        float travelDiff = Mathf.Abs(leftTravel - rightTravel);
 
 
         if(m_useRollCorrection)
         {
-            if (travSum > m_rollCorrectionCutOff)
+            if (travelDiff > m_rollCorrectionCutOff)
             {
 
-                bool isLeaning = fTravs < bTravs;
+                bool leaningLeft = leftTravel < rightTravel;
 
                 // The downforce grows linearly past the cut-off. For example, a difference of 1.5
                 // with force 3000 and denominator 1 gives 4500 per wheel.
-                float lFixForce = m_rollCorrectionForce * (travSum / m_rollCorrectionDenominator);
+                float lFixForce = m_rollCorrectionForce * (travelDiff / m_rollCorrectionDenominator);
 
-                isLeaning = fTravs < bTravs;
-
-                if (isLeaning)
+                if (leaningLeft)
                 {
                     if (m_debugLeaning)
                     {
                         Debug.Log("leaning left");
                     }
-                    frontBrakeTorque += m_rollCorrectionFrontBrakeFactor;
-                    slideFactorR += m_rollCorrectionFrontBrakeFactor;
+                    brakeTorqueFR += m_rollCorrectionFrontBrakeFactor;
+                    brakeTorqueRR += m_rollCorrectionFrontBrakeFactor;
 
                     slideFactorFLtarg -= m_rollCorrectionSkidFactor;
                     slideFactorRLtarg -= m_rollCorrectionSkidFactor;
@@ -823,8 +819,8 @@ public class Motorcycle_Controller : MonoBehaviour
                     {
                         Debug.Log("leaning right");
                     }
-                    backBrakeTorque += m_rollCorrectionFrontBrakeFactor;
-                    slideFactorF += m_rollCorrectionFrontBrakeFactor;
+                    brakeTorqueFL += m_rollCorrectionFrontBrakeFactor;
+                    brakeTorqueRL += m_rollCorrectionFrontBrakeFactor;
 
                     slideFactorFRtarg -= m_rollCorrectionSkidFactor;
                     slideFactorRRtarg -= m_rollCorrectionSkidFactor;
@@ -854,13 +850,6 @@ public class Motorcycle_Controller : MonoBehaviour
         {
 
 
-            Vector3 pFlatVelocity = new Vector3(rigidbody.velocity.x, 0f, rigidbody.velocity.z);
-            Vector3 pFlatForward = new Vector3(transform.forward.x, 0f, transform.forward.z);
-
-            float myangle = Vector3.Angle(pFlatVelocity, pFlatForward);
-
-            Vector3 dist = transform.InverseTransformDirection(rigidbody.velocity);
-
             float slideFactor = (speedZ / m_speedSkidCutoff) * m_speedSkidFactor;
             slideFactorFLtarg -= slideFactor;
             slideFactorFRtarg -= slideFactor;
@@ -888,14 +877,14 @@ public class Motorcycle_Controller : MonoBehaviour
 
         if (brakeDown)
         {
-            backBrakeTorque += 30f;
-            frontBrakeTorque += 30f;
+            brakeTorqueFL += 30f;
+            brakeTorqueFR += 30f;
         }
 
         if (handbrakeDown)
         {
-            slideFactorF += 30f;
-            slideFactorR += 30f;
+            brakeTorqueRL += 30f;
+            brakeTorqueRR += 30f;
             slideFactorFLtarg -= 0.98f;
             slideFactorFRtarg -= 0.98f;
             slideFactorRLtarg -= 0.98f;
@@ -904,16 +893,15 @@ public class Motorcycle_Controller : MonoBehaviour
 
         if (m_sticky)
         {
-            float assF = m_stickyFactor;
+            float gravityFactor = m_stickyFactor;
             if (onGround)
             {
-                assF = m_sticktFactorOnGround;
+                gravityFactor = m_sticktFactorOnGround;
             }
             // While sticky, gravity points along the truck's own down axis, pressing it onto walls
             // and ceilings. This changes global Physics.gravity, so every rigidbody in the scene
             // is affected.
-            Vector3 ggrav = transform.rigidbody.transform.up * -1f * assF * 9.8f;
-            Physics.gravity = ggrav;
+            Physics.gravity = transform.up * -1f * gravityFactor * 9.8f;
         }
 		else
 		{
@@ -925,18 +913,18 @@ public class Motorcycle_Controller : MonoBehaviour
 			}
 		}
 
-        suspensionFL.setBrakeTorque(backBrakeTorque);
-        suspensionFR.setBrakeTorque(frontBrakeTorque);
-        suspensionRL.setBrakeTorque(slideFactorF);
-        suspensionRR.setBrakeTorque(slideFactorR);
+        suspensionFL.setBrakeTorque(brakeTorqueFL);
+        suspensionFR.setBrakeTorque(brakeTorqueFR);
+        suspensionRL.setBrakeTorque(brakeTorqueRL);
+        suspensionRR.setBrakeTorque(brakeTorqueRR);
 
 
         // Grip drops toward its target in about two steps but recovers slowly, over about ten
         // steps.
-        slideFactorFL = flump(slideFactorFLtarg, slideFactorFL);
-        slideFactorFR = flump(slideFactorFRtarg, slideFactorFR);
-        slideFactorRL = flump(slideFactorRLtarg, slideFactorRL);
-        slideFactorRR = flump(slideFactorRRtarg, slideFactorRR);
+        slideFactorFL = smoothTowards(slideFactorFLtarg, slideFactorFL);
+        slideFactorFR = smoothTowards(slideFactorFRtarg, slideFactorFR);
+        slideFactorRL = smoothTowards(slideFactorRLtarg, slideFactorRL);
+        slideFactorRR = smoothTowards(slideFactorRRtarg, slideFactorRR);
 
         suspensionFL.setSidewaysStiffness(slideFactorFL, true);
         suspensionFR.setSidewaysStiffness(slideFactorFR, true);
@@ -1079,37 +1067,37 @@ public class Motorcycle_Controller : MonoBehaviour
         }
         if (waitingForFront && waitingForRear)
         {
-            float element = Mathf.Abs(frontAirTime +rearAirTime)*0.5f;
+            float avgAirTime = Mathf.Abs(frontAirTime +rearAirTime)*0.5f;
             
             // Each airtime bonus fires once per jump, on the step where the running average first
             // crosses 2, 4, 6, 8 or 10 seconds.
-            if (element > 2f && lastTimeOffGround <= 2f)
+            if (avgAirTime > 2f && lastAvgAirTime <= 2f)
             {
                 ScoreHandler.addSpecialScore(null,5,"airtime",false);
             }
-            if (element > 4f && lastTimeOffGround <= 4f)
+            if (avgAirTime > 4f && lastAvgAirTime <= 4f)
             {
                 
                 ScoreHandler.addSpecialScore(null, 10, "airtime", false);
                
             }
-            if (element > 6f && lastTimeOffGround <= 6f)
+            if (avgAirTime > 6f && lastAvgAirTime <= 6f)
             {
                 ScoreHandler.addSpecialScore(null, 20, "airtime", false);
             }
-			if(element>8f && lastTimeOffGround <= 8f){
+			if(avgAirTime>8f && lastAvgAirTime <= 8f){
 				ScoreHandler.addSpecialScore(null, 40, "airtime", false);
 			}
 
-			if(element>10f && lastTimeOffGround <= 10f){
+			if(avgAirTime>10f && lastAvgAirTime <= 10f){
 				ScoreHandler.addSpecialScore(null, 50, "airtime", false);
 			}
 
-            lastTimeOffGround = element;
+            lastAvgAirTime = avgAirTime;
         }
         else
         {
-            lastTimeOffGround = 0f;
+            lastAvgAirTime = 0f;
             lastGroundAngle = transform.localEulerAngles.z + 180;
         }
 
@@ -1253,8 +1241,7 @@ public class Motorcycle_Controller : MonoBehaviour
     public float fixAngle(float inAngle)
     {
 
-        float datAngle = 0f;
-        return datAngle;
+        return 0f;
     }
 
     //pitch, yaw and roll calls
@@ -1282,7 +1269,7 @@ public class Motorcycle_Controller : MonoBehaviour
     }
 
     //smoothing call
-    public float flump(float targ, float actual)
+    public float smoothTowards(float targ, float actual)
     {
         float outNum = actual;
         if (targ >= actual)
