@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class MooClick : MonoBehaviour
 {
-    private Collider myTexture;
+    private Collider myCollider;
     [HideInInspector]
     public float lastXPos;
     [HideInInspector]
@@ -38,7 +38,7 @@ public class MooClick : MonoBehaviour
             if (Input.GetMouseButton(0))
             {
                 Ray ray = MooCam.cam.ScreenPointToRay(Input.mousePosition);
-                if (Physics.Raycast(ray, out hit) && (hit.collider == this.myTexture))
+                if (Physics.Raycast(ray, out hit) && (hit.collider == this.myCollider))
                 {
                     this.calculateHitInfo(hit);
                     return true;
@@ -53,7 +53,7 @@ public class MooClick : MonoBehaviour
             if ((touch.phase != TouchPhase.Ended) && (touch.phase != TouchPhase.Canceled))
             {
                 Ray touchRay = MooCam.cam.ScreenPointToRay(touch.position);
-                if (Physics.Raycast(touchRay, out hit) && (hit.collider == this.myTexture))
+                if (Physics.Raycast(touchRay, out hit) && (hit.collider == this.myCollider))
                 {
                     this.calculateHitInfo(hit);
                     if (!this.validFingers.Contains(touch.fingerId))
@@ -88,7 +88,7 @@ public class MooClick : MonoBehaviour
         {
             this.switch_debounce_frame_counter--;
         }
-        if (this.myTexture == null)
+        if (this.myCollider == null)
         {
             return false;
         }
@@ -114,9 +114,8 @@ public class MooClick : MonoBehaviour
                 int length = Input.touches.Length;
                 foreach (Touch touch in Input.touches)
                 {
-                    Vector3 vector = new Vector3(touch.position.x, touch.position.y);
-                    Ray ray = MooCam.cam.ScreenPointToRay(vector);
-                    if (Physics.Raycast(ray, out hit) && (hit.collider == this.myTexture))
+                    Ray ray = MooCam.cam.ScreenPointToRay(touch.position);
+                    if (Physics.Raycast(ray, out hit) && (hit.collider == this.myCollider))
                     {
                         noneInside = false;
                     }
@@ -147,7 +146,7 @@ public class MooClick : MonoBehaviour
                 {
                     this.wasDownInside = false;
                 }
-                else if (hit.collider == this.myTexture)
+                else if (hit.collider == this.myCollider)
                 {
                     // Mouse clicks need both press and release over this collider; leaving it in
                     // between cancels.
@@ -196,8 +195,6 @@ public class MooClick : MonoBehaviour
         float relY = hitY / height;
         relX -= 0.5f;
         relY -= 0.5f;
-        relX *= 1f;
-        relY *= 1f;
         this.lastXPos = relX;
         this.lastYPos = relY;
     }
@@ -217,9 +214,9 @@ public class MooClick : MonoBehaviour
     /// <summary>
     /// Lets code supply the collider before Start so Start leaves it alone.
     /// </summary>
-    public void initialise(Collider inTexture)
+    public void initialise(Collider inCollider)
     {
-        this.myTexture = inTexture;
+        this.myCollider = inCollider;
         this.initialised = true;
     }
 }

@@ -19,11 +19,11 @@ public class MooLevelButton : MooButton
     private int lastNumStars;
     private bool isEnabled;
     private bool setOnce;
-    private float nextTime;
+    private float lastUpdateTime;
 
     public override void performClick()
     {
-        this.temporaryFunction();
+        this.handleClick();
     }
 
     public override void Start()
@@ -31,7 +31,7 @@ public class MooLevelButton : MooButton
         base.Start();
     }
 
-    private void temporaryFunction()
+    private void handleClick()
     {
         // Debug buttons, or Shift held in the editor, load a level even when locked.
         if (this.isDebug || (Persistent.inEditor && (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))))
@@ -70,9 +70,9 @@ public class MooLevelButton : MooButton
     {
         base.Update();
         // Refreshes at most about four times a second.
-        if ((Time.time > (this.nextTime + 0.25f)))
+        if ((Time.time > (this.lastUpdateTime + 0.25f)))
         {
-            this.nextTime = Time.time;
+            this.lastUpdateTime = Time.time;
             this.updateValues(false);
         }
     }

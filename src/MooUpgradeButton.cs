@@ -9,7 +9,7 @@ public class MooUpgradeButton:MooButton {
 	public MooSubText myText;
 	public MooSubText priceText;
 	public int type; 
-	private float nextTime=0.0f;
+	private float lastUpdateTime=0.0f;
 
 	private string defaultValue="defaultValue";
 	private int lastUpgradeIndex=-1;
@@ -24,10 +24,10 @@ public class MooUpgradeButton:MooButton {
 	}
 	
 	public override void performClick () {
-		temporaryFunction();
+		handleClick();
 	}
 
-	void temporaryFunction() {
+	void handleClick() {
 
 		if(isDebug) {
 			// Debug mode with shift held resets this upgrade type to zero instead of buying.
@@ -47,9 +47,8 @@ public class MooUpgradeButton:MooButton {
 		}
 		else if(hideIngamePanel) {
 			
-			bool canDo = UpgradeManager.isUpgradeAffordable (type);
 			
-			if (canDo)
+			if (UpgradeManager.isUpgradeAffordable (type))
 			{
 				UpgradeManager.buyNextUpgrade (type, false);
 				SoundHandler.playClip(SoundHandler.self.clip_Completed,true,1);
@@ -79,8 +78,8 @@ public class MooUpgradeButton:MooButton {
 
 
 		// Refreshes at most about four times a second instead of every frame.
-		if(Time.time>nextTime+0.25f) {
-			nextTime = Time.time;
+		if(Time.time>lastUpdateTime+0.25f) {
+			lastUpdateTime = Time.time;
 			updateValues();
 		}
 
@@ -101,8 +100,8 @@ public class MooUpgradeButton:MooButton {
 		if(tempUpgradeIndex != lastUpgradeIndex) needsUpdate = true;
 		
 		if(needsUpdate) {
-			// The level shown is the current upgrade index; the maximum is fixed at 9 here.
-			myText.text = TT.blue(tempUpgradeIndex.ToString())+"/"+TT.blue(9.ToString());
+			// The level shown is the current upgrade index, out of max_tier.
+			myText.text = TT.blue(tempUpgradeIndex.ToString())+"/"+TT.blue(UpgradeManager.max_tier.ToString());
 			bool affordCheck = UpgradeManager.isUpgradeAffordable (type);
 			// Price is for the next tier, so index 3 shows the cost of tier 4.
 			int theCost = UpgradeManager.upgradeCostForCar(UpgradeManager.currentCar, tempUpgradeIndex+1);
