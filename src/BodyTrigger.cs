@@ -37,19 +37,19 @@ public class BodyTrigger : MonoBehaviour {
 	void OnTriggerEnter(Collider obj)
 	{
 		
-		string hit = obj.gameObject.tag;
+		string hitTag = obj.gameObject.tag;
 		
-		if(hit == "LavaTrigger")
+		if(hitTag == "LavaTrigger")
 		{
 			LevelManager.LevelCrash("Avoid the lava!");
 			return;
 		}
 		
 		// These tags are harmless contacts and never cause a crash.
-		if(hit == "Missile")
+		if(hitTag == "Missile")
 			return;
 		
-		if(hit == "Boarding_1" || hit == "Boarding_2" || hit == "Passenger")
+		if(hitTag == "Boarding_1" || hitTag == "Boarding_2" || hitTag == "Passenger")
 			return;
 		
 		

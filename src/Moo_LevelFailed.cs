@@ -76,9 +76,7 @@ public class Moo_LevelFailed:MooMenu {
 	}
 	public override void popUp ()
 	{
-		int levls = UpgradeManager.numAvailableUnplayedLevels;
-
-		newLevlAvail.SetActive(levls>0);
+		newLevlAvail.SetActive(UpgradeManager.numAvailableUnplayedLevels>0);
 
 		ControlHandler.hideBottomControls();
 

@@ -214,9 +214,9 @@ public class Moo_VSelect : MooMenu
 	{
 		if(m_selectedPlane < 0)
 		{
-			m_selectedPlane = 1;
+			m_selectedPlane = UpgradeManager.max_cars - 1;
 		}
-		if(m_selectedPlane >= 2)
+		if(m_selectedPlane >= UpgradeManager.max_cars)
 		{
 			m_selectedPlane = 0;
 		}

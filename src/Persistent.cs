@@ -150,7 +150,7 @@ public class Persistent : MonoBehaviour {
         if (ignoreEscapeCount > -1) {
             ignoreEscapeCount--;
         }
-        if (ignoreEscapeCount == -1 && self != null && !inBackScreen && !inBackScreen) {
+        if (ignoreEscapeCount == -1 && self != null && !inBackScreen) {
             if (Input.GetKeyUp(KeyCode.Escape)) {
                 if (escWasDown) {
                     ignoreEscapeCount = 10;

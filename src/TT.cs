@@ -37,7 +37,7 @@ public class TT : MonoBehaviour {
 	public static string price(int inVal)
 	{
 		
-		string cgs = NumberFormatInfo.CurrentInfo.CurrencyGroupSeparator;
+		string groupSeparator = NumberFormatInfo.CurrentInfo.CurrencyGroupSeparator;
 
 		var temp = inVal.ToString();
 		var convertedString = string.Empty;
@@ -49,7 +49,7 @@ public class TT : MonoBehaviour {
 		    {
 				// The check on i keeps a separator from being put in front of the first digit.
 				if(i > 0)
-		      		convertedString = cgs + convertedString;
+		      		convertedString = groupSeparator + convertedString;
 		    }
 
 		}
@@ -64,32 +64,32 @@ public class TT : MonoBehaviour {
 	public static string formatLargeCurrency(int inVal)
 	{
 		string startString = TT.price(inVal);
-		string cg = NumberFormatInfo.CurrentInfo.CurrencyGroupSeparator;
-		string cd = NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator;
+		string groupSeparator = NumberFormatInfo.CurrentInfo.CurrencyGroupSeparator;
+		string decimalSeparator = NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator;
 		
 		// Only the first character of the group separator is used for splitting.
-		string[] split = startString.Split(cg[0]);
+		string[] split = startString.Split(groupSeparator[0]);
 		if(split.Length > 1)
 		{
 			string outString = split[0];
 			// The decimal digit is dropped when it is zero, so 1000 gives "1k", not "1.0k".
 			if(split[1][0].ToString() != "0")
-				outString += cd + split[1][0];
+				outString += decimalSeparator + split[1][0];
 				
 			// Kept when there are more than six groups.
-			string njay = "bazillions";
+			string suffix = "bazillions";
 			
 			switch(split.Length)
 			{
-			case 2: njay = "k"; break;	
-			case 3: njay = "m"; break;	
-			case 4: njay = "b"; break;	
-			case 5: njay = "t"; break;
-			case 6: njay = "q"; break;
+			case 2: suffix = "k"; break;	
+			case 3: suffix = "m"; break;	
+			case 4: suffix = "b"; break;	
+			case 5: suffix = "t"; break;
+			case 6: suffix = "q"; break;
 			}
 			
 			
-			outString += njay;
+			outString += suffix;
 			
 			return outString;
 		}

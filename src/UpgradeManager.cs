@@ -228,22 +228,22 @@ public class UpgradeManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// 9 is the last tier, matching max_tier; bought counts run from 0 to 9.
+	/// max_tier is the last tier; bought counts run from 0 to max_tier.
 	/// </summary>
 	public static bool isSpeedMaxed{
-		get{ return currentCar.speedUps >=9; }
+		get{ return currentCar.speedUps >= max_tier; }
 		
 	}
 	public static bool isTorqueMaxed{
-		get{ return currentCar.torqueUps >=9; }
+		get{ return currentCar.torqueUps >= max_tier; }
 		
 	}
 	public static bool isSuspensionMaxed{
-		get{ return currentCar.suspensionUps >=9; }
+		get{ return currentCar.suspensionUps >= max_tier; }
 		
 	}
 	public static bool isTiltMaxed{
-		get{ return currentCar.tiltUps >=9; }
+		get{ return currentCar.tiltUps >= max_tier; }
 		
 	}
 	
