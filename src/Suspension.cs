@@ -108,7 +108,7 @@ public class Suspension : MonoBehaviour {
 	public void init( float _inRadius,GameObject _vanityObject ) {
 	
 		vanityObject = _vanityObject;
-		wheelRadius = _inRadius *1.0f ;
+		wheelRadius = _inRadius;
 		// Throws if no vanity object is set, so one must be assigned before Awake.
 		vanityStartPosition = vanityObject.transform.localPosition;
 		
@@ -125,30 +125,29 @@ public class Suspension : MonoBehaviour {
 	/// <summary>
 	/// Each call appends a new collider, so calling init twice doubles the contact points.
 	/// </summary>
-	public void susBubble( int index , float xShift , float yShift ) {
+	public void susBubble( int index , float zShift , float yShift ) {
 		if(colliderArray == null) {
 			colliderArray = new List<WheelCollider>();
 		}
 		GameObject sub = new GameObject("sub" + index);
 		sub.transform.parent = this.transform;
 		
-		Vector3 localVector = Vector3.zero + new Vector3(0, yShift, xShift);
-		sub.transform.localPosition = localVector;
+		sub.transform.localPosition = new Vector3(0, yShift, zShift);
 		sub.transform.localEulerAngles = new Vector3(0,0,0);
 		
-		WheelCollider collider = sub.AddComponent( typeof( WheelCollider)  ) as WheelCollider;
-		sub.gameObject.layer = LayerMask.NameToLayer("Motorcycle");
+		WheelCollider wheelCollider = sub.AddComponent( typeof( WheelCollider)  ) as WheelCollider;
+		sub.layer = LayerMask.NameToLayer("Motorcycle");
 		JointSpring spring = new JointSpring();
 		// Each upgrade level adds 10 percent stiffness and damping; at level 3 a spring of 10000
 		// becomes 13000.
 		spring.spring = springVal * ( 1 + UpgradeManager.currentSuspensionID * .1f);
 		spring.damper = dampVal * ( 1 + UpgradeManager.currentSuspensionID * .1f);
-		collider.suspensionSpring = spring;
-		collider.radius = fakeRadius;
-		collider.suspensionDistance = maxTravel;
-		collider.mass = susWeight;
+		wheelCollider.suspensionSpring = spring;
+		wheelCollider.radius = fakeRadius;
+		wheelCollider.suspensionDistance = maxTravel;
+		wheelCollider.mass = susWeight;
 		
-		colliderArray.Add(collider);
+		colliderArray.Add(wheelCollider);
 	}
 	
 	//get current suspension extenders lengths, add them to the array, grab the shortest
@@ -160,7 +159,7 @@ public class Suspension : MonoBehaviour {
 			// nothing is hit.
 			shortestTravelIndex = Mathf.FloorToInt(colliderArray.Count *.5f);
 			WheelHit hit = new WheelHit();
-			bool grounded = false;
+			bool anyGrounded = false;
 			isOnLava = false;
 			for( int i = 0; i < colliderArray.Count; i++ )
 			{
@@ -169,8 +168,7 @@ public class Suspension : MonoBehaviour {
 				bool hitGround = colliderArray[i].GetGroundHit(out hit);
 				if( hitGround )
 				{
-					grounded = true;
-					curTravel = (colliderArray[i].transform.position - hit.point).magnitude;					
+					anyGrounded = true;
 					// Travel is measured along the wheel's up axis, not as straight distance, so
 					// sloped contacts still compare on height.
 					curTravel = Vector3.Dot(colliderArray[i].transform.position - hit.point, transform.up);
@@ -193,7 +191,7 @@ public class Suspension : MonoBehaviour {
 				lastNormal = hit.normal;
 			}
 			
-			if( !grounded )
+			if( !anyGrounded )
 			{
 				shortestTravelIndex = Mathf.FloorToInt(colliderArray.Count *0.5f);
 				// Airborne, travel is set to full extension so the wheel model hangs at maxTravel
@@ -202,7 +200,7 @@ public class Suspension : MonoBehaviour {
 			}
 					
 			adjustedTravel = shortestTravel - wheelRadius;
-			mGrounded = grounded;
+			mGrounded = anyGrounded;
 		}
 	}
 	
@@ -275,9 +273,9 @@ public class Suspension : MonoBehaviour {
 		return adjustedTravel;
 	}
 	
-	float averagetravel = 0;
+	float averageTravel = 0;
 	public float getTravelAverage() {
-		return averagetravel;
+		return averageTravel;
 	}
 	
 	public void setSidewaysStiffness(float inVal, bool front) {
@@ -299,14 +297,14 @@ public class Suspension : MonoBehaviour {
 		// multiplier used at creation.
 		if( springVal != lastSpringVal )
 		{
-			foreach( WheelCollider collider in colliderArray )
+			foreach( WheelCollider wheelCollider in colliderArray )
 			{
 				JointSpring spring = new JointSpring();
 				spring.spring = springVal;
 				spring.damper = dampVal;
-				collider.suspensionSpring = spring;
-				collider.suspensionDistance = maxTravel;
-				collider.mass = susWeight;
+				wheelCollider.suspensionSpring = spring;
+				wheelCollider.suspensionDistance = maxTravel;
+				wheelCollider.mass = susWeight;
 			}
 			
 		}	
@@ -331,7 +329,7 @@ public class Suspension : MonoBehaviour {
 				avgTravel += travelStream[i];
 			}
 			avgTravel /= travelStream.Count;
-			averagetravel = avgTravel;
+			averageTravel = avgTravel;
 			cachedWheelPosition = avgTravel / worldScaleAdjustment;
 			vanityObject.transform.localPosition = Vector3.zero - new Vector3( 0, cachedWheelPosition, 0 );
 			if( vanitySled )
@@ -351,7 +349,7 @@ public class Suspension : MonoBehaviour {
 						skiddingOn = false;
 						// After a skid ends the trail stays 30 ticks; at count 10 its lifetime
 						// drops to 0.1 s so it fades out.
-						skidStopCunt = 30;
+						skidStopCount = 30;
 					}
 				}
 				else if( slip > 1.5f )
@@ -360,10 +358,10 @@ public class Suspension : MonoBehaviour {
 					skidz.time = 2.0f;
 				}
 				
-				if( skidStopCunt > -1 )
+				if( skidStopCount > -1 )
 				{
-					skidStopCunt--;
-					if( skidStopCunt == 10 )
+					skidStopCount--;
+					if( skidStopCount == 10 )
 					{
 						skidz.time = 0.1f;
 					}
@@ -375,7 +373,7 @@ public class Suspension : MonoBehaviour {
 					hideSkid = true;
 				}
 				
-				if( skiddingOn || ( !skiddingOn && skidStopCunt == -1 ) )
+				if( skiddingOn || ( !skiddingOn && skidStopCount == -1 ) )
 				{
 					if( !hideSkid )
 					{
@@ -392,7 +390,7 @@ public class Suspension : MonoBehaviour {
 						skidz.enabled = false;
 					}
 				}
-				skidz.enabled = ( skiddingOn || skidStopCunt > -1 ) && enableSkidding;
+				skidz.enabled = ( skiddingOn || skidStopCount > -1 ) && enableSkidding;
 			}
 		}
 		
@@ -457,7 +455,6 @@ public class Suspension : MonoBehaviour {
 			suspensionShaft.transform.localPosition = new Vector3( localX, localY, localZ );
 			
 			float naturalHeight = 0.8f;//this is the height of the shaft when the tire is all the way up
-			float upTravelScale = cachedWheelPosition; // this is the upward travel of the tire in local space
 			float naturalLowest = 1.04f;
 			// Scales the shaft so its length follows wheel travel; fully up (travel 0) gives 0.8 /
 			// 1.04, about 0.77 of suspensionShaftScale.
@@ -494,6 +491,6 @@ public class Suspension : MonoBehaviour {
 	float cachedWheelPosition = 0;
 	float vanitySledTargetAngle = 0;
 	bool skiddingOn = false;
-	int skidStopCunt = -1;
+	int skidStopCount = -1;
 	Vector3 lastNormal = Vector3.up;
 }
