@@ -32,7 +32,7 @@ public class MooManager : MonoBehaviour
         clearEverything();
     }
 
-    public static void hideEverythign()
+    public static void hideEverything()
     {
         clearEverything();
     }
@@ -111,9 +111,9 @@ public class MooManager : MonoBehaviour
         self = this;
         List<MooMenu> list = new List<MooMenu>();
         // Only direct children are collected, and only once, so menus added later are not found.
-        foreach (Transform transform in base.transform)
+        foreach (Transform child in base.transform)
         {
-            MooMenu component = transform.GetComponent<MooMenu>();
+            MooMenu component = child.GetComponent<MooMenu>();
             if (component != null)
             {
                 list.Add(component);
@@ -181,20 +181,20 @@ public class MooManager : MonoBehaviour
 
     public void showMenu(string menuName, bool isReturningFromBackButton = false, string overridePrevious = "")
     {
-        string name = string.Empty;
+        string previousMenuName = string.Empty;
         if (this.currentMenu != null)
         {
-            name = this.currentMenu.name;
+            previousMenuName = this.currentMenu.name;
         }
         // A non-empty overridePrevious replaces the current menu as the recorded opener.
         if (overridePrevious != string.Empty)
         {
-            name = overridePrevious;
+            previousMenuName = overridePrevious;
         }
-        MooMenu inMenu = this.getMenu(menuName);
-        if (inMenu != null)
+        MooMenu menu = this.getMenu(menuName);
+        if (menu != null)
         {
-            this.showMenu(inMenu, isReturningFromBackButton, name);
+            this.showMenu(menu, isReturningFromBackButton, previousMenuName);
         }
         else
         {

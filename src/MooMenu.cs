@@ -22,11 +22,11 @@ public class MooMenu : MonoBehaviour
 
     private void checkForClickGuard()
     {
-        foreach (Transform transform in base.gameObject.transform)
+        foreach (Transform child in base.gameObject.transform)
         {
-            if (transform.name.ToLower() == "clickguard")
+            if (child.name.ToLower() == "clickguard")
             {
-                this.clickGuard = transform.gameObject;
+                this.clickGuard = child.gameObject;
                 // Scale X of 2 means fully covering; the animated path grows it from 0 through the
                 // tween callback.
                 if (doAnimation)
@@ -38,9 +38,9 @@ public class MooMenu : MonoBehaviour
                     this.clickGuard.transform.localScale = new Vector3(2f, 1f, 1f);
                 }
             }
-            if (transform.name.ToLower() == "adholder")
+            if (child.name.ToLower() == "adholder")
             {
-                this.adHolder = transform.gameObject.GetComponent<MooAdvertButton>();
+                this.adHolder = child.gameObject.GetComponent<MooAdvertButton>();
             }
         }
     }

@@ -25,15 +25,15 @@ public class Moo_Purchase:MooMenu {
 	public TextMesh titleText;
 	public TextMesh infoText;
 	
-	private void setTexts(string buttonTittle,string inTitle,string inOtherString) {
+	private void setTexts(string buttonTitle,string inTitle,string inInfo) {
 		titleText.text = inTitle;
-		infoText.text = inOtherString;
-		multiButton_text.text = buttonTittle;
+		infoText.text = inInfo;
+		multiButton_text.text = buttonTitle;
 	}
 
 		/// <summary>
-		/// Setting the state also switches panels and texts, and some states start store calls, so
-		/// assign only on a real change; the field skips that.
+		/// Setting the state also switches panels and texts, and some states start store calls;
+		/// _panelState holds the bare value without them.
 		/// </summary>
 		private panelStateType panelState {
 		get { return _panelState; }
@@ -49,26 +49,26 @@ public class Moo_Purchase:MooMenu {
 	/// <summary>
 	/// Available state: overlay hidden and purchase buttons reachable.
 	/// </summary>
-	private void cg() {
-		overpanel.gameObject.SetActive(false);
-		clickGuard.gameObject.SetActive(true);
+	private void showClickGuard() {
+		overpanel.SetActive(false);
+		clickGuard.SetActive(true);
 	}
 
 	/// <summary>
 	/// Every other state covers the shop with the overlay and its single multi-purpose button.
 	/// </summary>
-	private void op() {
-		overpanel.gameObject.SetActive(true);
-		clickGuard.gameObject.SetActive(false);
+	private void showOverpanel() {
+		overpanel.SetActive(true);
+		clickGuard.SetActive(false);
 	}
 
 	private void handleSwitching(panelStateType inVal) {
 		if(inVal == panelStateType.state_startup) {
-			cg();
+			showClickGuard();
 			
 		}
 		if(inVal == panelStateType.state_waiting_billingsupported) {
-			op();
+			showOverpanel();
 			// Billing support is checked here as well as in popUp when reached that way.
 			IABHandler.checkBillingSupported();
 			setTexts("Cancel","Just a sec!","Checking if billing is supported...");
@@ -76,44 +76,44 @@ public class Moo_Purchase:MooMenu {
 		}
 		if(inVal == panelStateType.state_waiting_queryinventory) {
 			IABHandler.queryInventory(false);
-			op();
+			showOverpanel();
 			setTexts("Cancel","Just a sec!","Checking your previous purchases...");
 
 		}
 		
 		if(inVal == panelStateType.state_notavailable) {
-			op();
+			showOverpanel();
 			setTexts("OK!","Billing disabled!","You may not purchase upgrades.");
 
 		}
 		
 		if(inVal == panelStateType.state_available) {
-			cg();
+			showClickGuard();
 			setTexts("blank","blank","blank");
 		}
 		if(inVal == panelStateType.state_pending) {
-			op();
+			showOverpanel();
 			setTexts("Cancel","Just a sec!","Contacting the store...");
 
 		}
 		if(inVal == panelStateType.state_canceled) {
-			op();
+			showOverpanel();
 			setTexts("OK","Canceled!","You have not been charged!");
 			
 		}
 		if(inVal == panelStateType.state_failed_purchase) {
-			op();
+			showOverpanel();
 			setTexts("OK!","Error!","You have not been charged! \nUpdate the game/google play and try again!");
 
 		}
 		if(inVal == panelStateType.state_complete) {
-			op();
+			showOverpanel();
 			setTexts("Thanks!","Thankyou!","Thanks for your purchase!\n We hope you enjoy it "+TT.blue("=)"));
 
 		}
 		
 		if(inVal == panelStateType.state_error_querying) {
-			op();
+			showOverpanel();
 			setTexts("OK!","Couldn't connect!","Please ensure it's up to date, and that\n you have a working internet connection!");
 
 		}

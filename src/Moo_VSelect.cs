@@ -118,11 +118,11 @@ public class Moo_VSelect : MooMenu
 		txt_description.text = UpgradeManager.currentCar.name;
 		
 		// Only the selected slot shows trails; showTrails skips slots that have no model.
-		showTrails(0, m_selectedPlane == 0 ? true : false);
-		showTrails(1, m_selectedPlane == 1 ? true : false);
-		showTrails(2, m_selectedPlane == 2 ? true : false);
-		showTrails(3, m_selectedPlane == 3 ? true : false);
-		showTrails(4, m_selectedPlane == 4 ? true : false);
+		showTrails(0, m_selectedPlane == 0);
+		showTrails(1, m_selectedPlane == 1);
+		showTrails(2, m_selectedPlane == 2);
+		showTrails(3, m_selectedPlane == 3);
+		showTrails(4, m_selectedPlane == 4);
 	}
 	
 	
@@ -147,13 +147,13 @@ public class Moo_VSelect : MooMenu
 			{
 				Transform shell = displayPlanes[index].transform;
 	
-				foreach(Transform go in shell.transform)
+				foreach(Transform child in shell)
 				{
-					foreach(Transform goTwo in go.transform)
+					foreach(Transform grandchild in child)
 					{
-						if(goTwo.name.ToLower().IndexOf("trail") > -1)
+						if(grandchild.name.ToLower().IndexOf("trail") > -1)
 						{
-							goTwo.gameObject.SetActive(inVisible);
+							grandchild.gameObject.SetActive(inVisible);
 						}
 					}
 					
@@ -175,8 +175,7 @@ public class Moo_VSelect : MooMenu
 		if(isShowing)
 		{
 			// Shifted by 30 degrees, so the spin rests at -30 when the tween ends at 360.
-			float wrappedInValue = inVal - 30.0f;
-			displayPlanes[selectedPlane].transform.localEulerAngles = new Vector3(0,wrappedInValue,0);
+			displayPlanes[selectedPlane].transform.localEulerAngles = new Vector3(0,inVal - 30.0f,0);
 		}
 		else
 		{
