@@ -30,7 +30,7 @@ public class BriefReader : MonoBehaviour {
 	/// <summary>
 	/// The level argument is not used, so every level shows the fallback text.
 	/// </summary>
-	public static void setValuesForLevel(int i)
+	public static void setValuesForLevel(int level)
 	{
 		reset();
 
@@ -128,23 +128,23 @@ public class BriefReader : MonoBehaviour {
 	/// </summary>
 	void FormatString(string text, MooSubText block, MooSubText block2)
 	{
-        string[] wordry = text.Split(new char[] { ' ' });
+        string[] words = text.Split(new char[] { ' ' });
 		
         string outString = "";
 		
         float boxWidth = 35;
         int newLineWords = 0;
 
-        for (int i = 0; i < wordry.Length; i++)
+        for (int i = 0; i < words.Length; i++)
         {
             //Trim the word -- we don't want any spaces at the beginning or end
-            string wordAdd = wordry[i].Trim();
+            string wordAdd = words[i].Trim();
 
             //if we are at the beginning, don't add a space -- otherwise add one
             if (i == 0)
             {
                 // The first word is not trimmed here.
-                outString = wordry[0];
+                outString = words[0];
                 block.text = outString;
             }
             if (i > 0)

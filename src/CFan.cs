@@ -45,16 +45,16 @@ public class CFan : CObject {
 			
 			// Holds whether the count was zero before this change, so enter and exit only flip
 			// _carInside on the 0 boundary.
-			bool oldvalue = _numInside == 0;
+			bool wasEmpty = _numInside == 0;
 			
 			_numInside = value;
 			// Clamped so a stray exit without a matching enter cannot drive the count negative.
 			if(_numInside<0) { _numInside = 0; }
-			if(_numInside==0 && !oldvalue) {
+			if(_numInside==0 && !wasEmpty) {
 				_carInside = false;
 				setRegistered(false);
 			}
-			if(_numInside>0 && oldvalue) {
+			if(_numInside>0 && wasEmpty) {
 				_carInside = true;
 			}
 		}

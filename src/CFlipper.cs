@@ -29,7 +29,7 @@ public class CFlipper : CObject {
 	
 	private BoxCollider solidCollider;
 	
-	private Vector3 vector_from_angle;
+	private Vector3 launchDirection;
 	
 	private bool reapply_heading_on_next_frame = false;
 	
@@ -54,13 +54,13 @@ public class CFlipper : CObject {
 			}
 			
 			// launchAngle is in degrees in the XY plane: 90 sends the bike straight up.
-			vector_from_angle = new Vector3(Mathf.Cos(Mathf.Deg2Rad*launchAngle), Mathf.Sin(Mathf.Deg2Rad*launchAngle), 0) ;
+			launchDirection = new Vector3(Mathf.Cos(Mathf.Deg2Rad*launchAngle), Mathf.Sin(Mathf.Deg2Rad*launchAngle), 0) ;
 			
 			if(targetObject!=null) {
-				vector_from_angle = (targetObject.transform.position - Motorcycle_Controller.self.body.transform.position).normalized;
+				launchDirection = (targetObject.transform.position - Motorcycle_Controller.self.body.transform.position).normalized;
 			}
 			
-			Motorcycle_Controller.self.body.velocity = vector_from_angle * forcedExitSpeed;
+			Motorcycle_Controller.self.body.velocity = launchDirection * forcedExitSpeed;
 			Motorcycle_Controller.self.body.angularVelocity = Vector3.zero;
 			
 			// Solid collider becomes a trigger while extended so the bike is not blocked by the
@@ -80,7 +80,7 @@ public class CFlipper : CObject {
 			
 			if(reapply_heading_on_next_frame) {
 				reapply_heading_on_next_frame = false;
-				Motorcycle_Controller.self.body.velocity = vector_from_angle*forcedExitSpeed;
+				Motorcycle_Controller.self.body.velocity = launchDirection*forcedExitSpeed;
 				Motorcycle_Controller.self.body.angularVelocity = Vector3.zero;
 			}
 			

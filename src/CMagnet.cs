@@ -59,7 +59,7 @@ public class CMagnet : CObject {
 			if(internalCounter < 0) {
 				internalCounter = 0;
 				state = CMagnet.MagnetState.state_ready;
-				showMesh(isAntiMagnet?false:true);
+				showMesh(!isAntiMagnet);
 			}
 		}
 		
@@ -71,7 +71,7 @@ public class CMagnet : CObject {
 	public override void showMesh (bool inVal)
 	{
 		if(inVal) {
-			base.showMesh(isAntiMagnet?false:true);
+			base.showMesh(!isAntiMagnet);
 		} else {
 			base.showMesh(false);
 		}

@@ -53,16 +53,16 @@ public class CPortal : CObject {
 			cachedAngle = target.transform.eulerAngles;
 			Motorcycle_Controller.self.body.transform.eulerAngles = cachedAngle;
 			
-			var bikeVel = Motorcycle_Controller.self.body.velocity.magnitude;
+			var bikeSpeed = Motorcycle_Controller.self.body.velocity.magnitude;
 			
 			// Exit speed priority: a fixed forcedExitSpeed, else at least minimum_forcedExitSpeed,
 			// else the bike's own speed, always along the target's right axis.
 			if(target.forcedExitSpeed !=0 ) { 
 				cachedVelocity = target.transform.right * target.forcedExitSpeed;
-			} else if(target.minimum_forcedExitSpeed!=0 && bikeVel<target.minimum_forcedExitSpeed) {
+			} else if(target.minimum_forcedExitSpeed!=0 && bikeSpeed<target.minimum_forcedExitSpeed) {
 				cachedVelocity = target.transform.right * target.minimum_forcedExitSpeed;
 			} else {
-				cachedVelocity = target.transform.right * bikeVel;
+				cachedVelocity = target.transform.right * bikeSpeed;
 			}
 			
 			Motorcycle_Controller.self.body.velocity = cachedVelocity;

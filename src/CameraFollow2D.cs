@@ -127,7 +127,7 @@ public class CameraFollow2D : MonoBehaviour {
 
 			this.transform.position = new Vector3(followX, followY, followZ);
 			
-			this.transform.transform.LookAt(camLookTarget);
+			this.transform.LookAt(camLookTarget);
 			
 
 				
@@ -158,8 +158,8 @@ public class CameraFollow2D : MonoBehaviour {
 
 			float rotateBy  = Input.mousePosition.x - lastX;
 
-			// Moves of 4 pixels or less per frame are ignored, and each pixel beyond turns the
-			// orbit by half a degree the opposite way.
+			// Moves of 4 pixels or less per frame are ignored; a larger move turns the orbit by half
+			// a degree per pixel moved, the opposite way.
 			if(Mathf.Abs(rotateBy) > 4) {
 				orbitOffset += rotateBy * -0.5f;
 				orbitAutoResetCountdown = 50;

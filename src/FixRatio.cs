@@ -16,7 +16,7 @@ public class FixRatio : MonoBehaviour
     {
         if (frameCount % 5 == 0)
         {
-            float currentScreenRatio = (float)Screen.width / (float)Screen.height;
+            float currentScreenRatio = (float)Screen.width / Screen.height;
             float newY = originalY / originalRatio * currentScreenRatio;
 
             transform.localScale = new Vector3(transform.localScale.x,

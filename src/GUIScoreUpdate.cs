@@ -16,21 +16,21 @@ public class GUIScoreUpdate : MonoBehaviour
 	
 	void FixedUpdate ()
 	{        
-        int currentCashValue = !starCounter ? ScoreHandler.totalCash : UpgradeManager.totalStars;
-        if (currentCashValue != lastValue)
+        int currentValue = !starCounter ? ScoreHandler.totalCash : UpgradeManager.totalStars;
+        if (currentValue != lastValue)
         {
-            mytext.text = TT.price(currentCashValue);
-			if (currentCashValue < lastValue)
+            mytext.text = TT.price(currentValue);
+			if (currentValue < lastValue)
 			{
 				currentScale = startScale * 0.5f;
 			}
-			if (currentCashValue > lastValue)
+			if (currentValue > lastValue)
 			{
 				currentScale = startScale * 1.5f;
 			}
         }
 
-        lastValue = currentCashValue;
+        lastValue = currentValue;
 	}
 	
 	void Update()

@@ -23,17 +23,16 @@ public class MooCamPosHorz : MonoBehaviour
         // frameCount starts at 0, so the first physics step already places the object.
         if ((this.frameCount > -1) && ((this.frameCount % 20) == 0))
         {
-            float horzVal = this.horzVal;
+            float fraction = this.horzVal;
             if (this.otherSide)
             {
                 // Mirrors the fraction, e.g. 0.2 of the width becomes 0.8, so the same value works
                 // from the right edge.
-                horzVal = 1f - this.horzVal;
+                fraction = 1f - this.horzVal;
             }
             // Only the X follows the screen; Y and Z stay where the object started. Re-run every
-            // 20 physics steps so a changed screen width is picked up without a raycast each step.
-            Vector3 vector = new Vector3(MooCam.cam.ScreenToWorldPoint(new Vector3(((float) Screen.width) * horzVal, 0f, 0f)).x, this.startY, this.startZ);
-            base.transform.position = vector;
+            // 20 physics steps so a changed screen width is picked up without converting every step.
+            base.transform.position = new Vector3(MooCam.cam.ScreenToWorldPoint(new Vector3(Screen.width * fraction, 0f, 0f)).x, this.startY, this.startZ);
         }
         this.frameCount++;
     }

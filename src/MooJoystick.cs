@@ -88,7 +88,6 @@ public class MooJoystick : MonoBehaviour
                 this.yPos = dy;
                 if (this.verticalOnly)
                 {
-                    dx = 0f;
                     this.xPos = 0f;
                 }
             }

@@ -22,9 +22,9 @@ public class MooSubText : MonoBehaviour
         }
         if (this.subMesh == null)
         {
-            foreach (Transform transform in base.transform)
+            foreach (Transform child in base.transform)
             {
-                TextMesh component = transform.GetComponent<TextMesh>();
+                TextMesh component = child.GetComponent<TextMesh>();
                 if (component != null)
                 {
                     this.subMesh = component;
@@ -51,14 +51,14 @@ public class MooSubText : MonoBehaviour
     private string ResolveTextSize(string input, int lineLength)
     {
         string[] words = input.Split(new char[] { ' ' });
-        string text = string.Empty;
+        string wrapped = string.Empty;
         string line = string.Empty;
         foreach (string word in words)
         {
             string candidate = line + " " + word;
             if (candidate.Length > lineLength)
             {
-                text = text + line + "\n";
+                wrapped = wrapped + line + "\n";
                 line = word;
             }
             else
@@ -66,8 +66,8 @@ public class MooSubText : MonoBehaviour
                 line = candidate;
             }
         }
-        text = text + line;
-        return text.Substring(1, text.Length - 1);
+        wrapped = wrapped + line;
+        return wrapped.Substring(1, wrapped.Length - 1);
     }
 
     private void Start()
@@ -84,7 +84,7 @@ public class MooSubText : MonoBehaviour
                 this.findSubParts();
             }
             // An empty stored text falls back to the mesh contents.
-            if ((this._text != null) && !(this._text == string.Empty))
+            if (!string.IsNullOrEmpty(this._text))
             {
                 return this._text;
             }
@@ -131,7 +131,7 @@ public class MooSubText : MonoBehaviour
         set
         {
             // Wraps at 28 characters per line.
-            this.text = this.ResolveTextSize(value, 0x1c);
+            this.text = this.ResolveTextSize(value, 28);
         }
     }
 }

@@ -75,8 +75,8 @@ public class Moo_ScoreDisplay:MonoBehaviour {
 	
 	public static void addItem(int inVal,string inDescription) {
 
-		// The fixed 3 equals SCORE_LENGTH-1; the oldest notice in slot 0 is overwritten.
-		for(int i=0;i<3;i++) {
+		// The oldest notice in slot 0 is overwritten.
+		for(int i=0;i<SCORE_LENGTH-1;i++) {
 			scaleListX[i] = scaleListX[i+1];
 			scaleListY[i] = scaleListY[i+1];
 			textList[i] = textList[i+1];

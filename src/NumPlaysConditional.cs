@@ -4,7 +4,7 @@ public class NumPlaysConditional : MonoBehaviour {
 
     void Start() {
         if(LevelManager.numPlays > 2 && LevelManager.hasFinishedTutorial) {
-            Object.Destroy(this.transform.gameObject);
+            Object.Destroy(this.gameObject);
         }
     }
 }

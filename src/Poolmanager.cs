@@ -135,7 +135,7 @@ public class PoolManager : MonoBehaviour
 
 
 
-                // create a list to hold objects for each stringREF
+                // create a list to hold objects for each pooled name
                 for (int v = 0; v < pooledNames.Count; v++)
                 {
                     pooledObjects.Add(new List<GameObject>());
@@ -192,8 +192,7 @@ public class PoolManager : MonoBehaviour
                         }
                         else
                         {
-                            GameObject pooledObject = PoolManager.pooledObjects[idx][0].gameObject;
-                            go = (GameObject)GameObject.Instantiate(pooledObject);
+                            go = (GameObject)GameObject.Instantiate(PoolManager.pooledObjects[idx][0]);
                         }
 
 
@@ -257,8 +256,7 @@ public class PoolManager : MonoBehaviour
         }
         else
         {
-            GameObject outOb = new GameObject("PoolManager is Disabled");
-            return outOb;
+            return new GameObject("PoolManager is Disabled");
         }
     }
 
@@ -285,8 +283,7 @@ public class PoolManager : MonoBehaviour
                 // add a duplicate.
                 if (PoolManager.pooledObjects[idx].IndexOf(inObj) == -1)
                 {
-                    int q = PoolManager.pooledObjects[idx].Count;
-                    if (q < PoolManager.poolMax)
+                    if (PoolManager.pooledObjects[idx].Count < PoolManager.poolMax)
                     {
 
                         PoolManager.pooledObjects[idx].Add(inObj);

@@ -2,14 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 /// <summary>
-/// Class to do with Sound
+/// Class to do with Sound. One AudioSource is added per clip; playClip finds the source by
+/// matching the clip.
 /// </summary>
 
 public class SoundHandler : MonoBehaviour
 {
-    /// <summary>
-    /// One AudioSource is added per clip; playClip finds the source by matching the clip.
-    /// </summary>
     public AudioClip[] chatterClips;
     private bool addedClips = false;
     public static SoundHandler self;
@@ -143,12 +141,11 @@ public class SoundHandler : MonoBehaviour
     {
         if (chatterSources != null)
         {
-            // Throws when chatterClips was empty, since Range(0,0) returns 0 on an empty list.
-            int randomSource = UnityEngine.Random.Range(0, chatterSources.Count);
+            int randomIndex = UnityEngine.Random.Range(0, chatterSources.Count);
 
-            if (chatterSources[randomSource] != null)
+            if (chatterSources[randomIndex] != null)
             {
-                chatterSources[randomSource].Play();
+                chatterSources[randomIndex].Play();
 
             }
         }

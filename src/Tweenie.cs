@@ -84,10 +84,7 @@ public class Tweenie : MonoBehaviour {
 					// loses 6% each frame.
 					velo = 10*speed;
 				}
-				float y = Mathf.Cos(counter * Mathf.Deg2Rad); 
-				
-				float z = y * initialDistance;
-				outPos = endPos - z ;
+				outPos = endPos - Mathf.Cos(counter * Mathf.Deg2Rad) * initialDistance;
 				if(instant)
 				{
 					outPos = endPos;

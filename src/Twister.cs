@@ -6,14 +6,14 @@ using UnityEngine;
 public class Twister : MonoBehaviour 
 {
     public bool backwards = true;
-    float county = 10;
+    float angle = 10;
 
 	// Use this for initialization
 	void Start () 
 	{
         if (backwards)
         {
-            county *= -1;
+            angle *= -1;
         }
 	}
 	
@@ -21,28 +21,28 @@ public class Twister : MonoBehaviour
 	{
         if (backwards)
         {
-            county += 0.2f;
+            angle += 0.2f;
         }
         else
         {
-            county -= 0.2f;
+            angle -= 0.2f;
         }
 
-        transform.localEulerAngles = new Vector3(0, 0, county);
+        transform.localEulerAngles = new Vector3(0, 0, angle);
 
         if (backwards)
         {
             // Going up from -10, it wraps back to -10 after passing 20.
-            if (county > 20)
+            if (angle > 20)
             {
-                county = -10;
+                angle = -10;
             }
         }
         else
         {
-            if (county < -20)
+            if (angle < -20)
             {
-                county = 10;
+                angle = 10;
             }
         }
 	}

@@ -132,7 +132,7 @@ public class UpgradeManager : MonoBehaviour
 	/// </summary>
 	public static void buyNextSpeed(bool force = false){
 		if(!isSpeedMaxed){
-			if(isNextSpeedAfforable || force){
+			if(isNextSpeedAffordable || force){
 				if(!force) ScoreHandler.totalCash -= upgradeCostForCar(currentCar, currentCar.speedUps+1);
 				currentCar.speedUps++;
 			}
@@ -172,7 +172,7 @@ public class UpgradeManager : MonoBehaviour
 	/// Unknown types report false.
 	/// </summary>
 	public static bool isUpgradeAffordable(int inType){
-		if(inType == 0) return isNextSpeedAfforable;
+		if(inType == 0) return isNextSpeedAffordable;
 		if(inType == 1) return isNextTorqueAffordable;
 		if(inType == 2) return isNextSuspensionAffordable;
 		if(inType == 3) return isNextTiltAffordable;
@@ -184,7 +184,7 @@ public class UpgradeManager : MonoBehaviour
 	/// <summary>
 	/// A maxed upgrade is never affordable, so the cost of a tier past 9 is never asked for.
 	/// </summary>
-	public static bool isNextSpeedAfforable{
+	public static bool isNextSpeedAffordable{
 		get{
 			if(!isSpeedMaxed)
 			return upgradeCostForCar(currentCar, currentCar.speedUps+1) <= ScoreHandler.totalCash;
