@@ -54,8 +54,8 @@ public class MooAdvertButton : MooButton
             adPending = false;
             renderer.material.mainTexture = adTexture;
 
-            float newTexWidth = ((float)adTexture.width / (float)Screen.width);
-            float newTexHeight = ((float)adTexture.height / (float)Screen.height);
+            float newTexWidth = ((float)adTexture.width / Screen.width);
+            float newTexHeight = ((float)adTexture.height / Screen.height);
             float originalRatio = (newTexHeight) / (newTexWidth);
             float currScaleX = transform.localScale.x;
 
